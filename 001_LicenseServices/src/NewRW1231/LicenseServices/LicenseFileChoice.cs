@@ -1,0 +1,8 @@
+namespace Licensing
+{
+    public interface ILicenseService
+    {
+        LicenseData GetLicenseData();
+        bool IsLicenseCorrectForRwAutoCorrect(LicenseData licenseData);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.Core.Activation {
+    public enum ActivationState
+    {
+        Valid,
+        Invalid
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace GlobalAutoCorrect.Core.Activation
+{
+    public interface IActivation
+    {
+        Task Activate();
+
+         void InvalidLicenseType(string errorMsg);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.Core.Activation
+{
+    public interface IActivationCustomerData
+    {
+        ActivationCustomerData BuildActivationData();
+    }
+}

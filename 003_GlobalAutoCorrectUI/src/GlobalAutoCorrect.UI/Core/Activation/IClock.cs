@@ -1,0 +1,10 @@
+using System;
+
+namespace GlobalAutoCorrect.Core.Activation
+{
+    public interface IClock
+    {
+        DateTime Now { get; }
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.Core.Certificate
+{
+    public interface ICertificateVerification
+    {
+        bool CheckCertificateOnMsi(string path);
+    }
+}

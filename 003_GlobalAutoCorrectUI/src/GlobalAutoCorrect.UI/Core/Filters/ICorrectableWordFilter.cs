@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.Core.Filters
+{
+    public interface ICorrectableWordFilter
+    {
+        bool IsCorrectable(string word);
+    }
+}

@@ -1,0 +1,9 @@
+namespace GlobalAutoCorrect.Core.Filters
+{
+    public interface ICorrectionFilter
+    {
+        bool ValidateCorrection(string inputWord, string correctedWord);
+
+        string Name { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace GlobalAutoCorrect.Core.Formatting
+{
+    public interface IRemoveAndRestoreFormatting
+    {
+         string RemoveAndRemember(string input);
+        string Restore(string newWord);
+     }
+}

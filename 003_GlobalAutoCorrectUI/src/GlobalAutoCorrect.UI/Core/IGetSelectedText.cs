@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace GlobalAutoCorrect.Core
+{
+    public interface IGetSelectedText
+    {
+        Task<ISelectedText> GetSelection();
+    }
+}

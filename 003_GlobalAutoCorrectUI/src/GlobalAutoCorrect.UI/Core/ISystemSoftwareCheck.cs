@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.Core
+{
+    internal interface ISystemSoftwareCheck
+    {
+        bool IsWordInstalled();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace GlobalAutoCorrect.Core
+{
+    public interface ITotalCorrectionsCounter
+    {
+        int TotalCorrections { get; }
+
+        event Action<int> TotalCorrectionsChanged;
+    }
+}

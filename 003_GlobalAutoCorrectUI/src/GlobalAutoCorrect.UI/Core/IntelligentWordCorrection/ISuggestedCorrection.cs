@@ -1,0 +1,8 @@
+namespace GlobalAutoCorrect.Core.IntelligentWordCorrection
+{
+    public interface ISuggestedCorrection
+    {
+        string Word { get; }
+        int Distance { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace GlobalAutoCorrect.Core.IntelligentWordCorrection
+{
+    public interface ISuggestedCorrections : IEnumerable<ISuggestedCorrection>
+    {
+        IEnumerable<ISuggestedCorrection> More { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.Core.Logging
+{
+    public interface IUserPropertyValue
+    {
+        string value { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace GlobalAutoCorrect.Core.Migration
+{
+    public interface IMigration
+    {
+        Task DoMigration();
+
+        bool NeedToMigrate();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace GlobalAutoCorrect.Core.RecordCorrections
+{
+    public interface IRecordCorrectionTimeouts
+    {
+        Task RecordCorrectionTimeout(long excessTimeTaken);
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace GlobalAutoCorrect.Core.Services
+{
+    public interface IRemoveCorrections
+    {
+        Task RemoveCorrection(string correctWord, List<string> incorrectWords);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.Core.ShareMyDataPrompt
+{
+    public interface IShareMyData
+    {
+        void ShowInitialShareDataPrompt();
+    }
+}

@@ -1,0 +1,11 @@
+using System.IO;
+
+namespace GlobalAutoCorrect.Core.Storage
+{
+    public interface IZipBuilder
+    {
+        IZipBuilder AddStream(Stream source, string targetName);
+
+        void Complete();
+    }
+}

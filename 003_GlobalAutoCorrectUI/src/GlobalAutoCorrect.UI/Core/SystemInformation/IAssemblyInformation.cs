@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.Core.SystemInformation
+{
+    public interface IAssemblyInformation
+    {
+        string VersionNumber();
+    }
+}

@@ -1,0 +1,9 @@
+namespace GlobalAutoCorrect.Core.SystemInformation
+{
+    public interface IUserVersionNumber
+    {
+        void UpdateVersionInUsersDatabase();
+
+        bool IsPostUpdate();
+    }
+}

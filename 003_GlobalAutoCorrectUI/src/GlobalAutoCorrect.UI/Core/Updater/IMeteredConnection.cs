@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.Core.Updater
+{
+    public interface IMeteredConnection
+    {
+        bool IsConnectionMetered();
+    }
+}

@@ -1,0 +1,8 @@
+namespace GlobalAutoCorrect.Core.Updater
+{
+    public enum RetrySeverity
+    {
+        Hourly,
+        Daily
+    }
+}

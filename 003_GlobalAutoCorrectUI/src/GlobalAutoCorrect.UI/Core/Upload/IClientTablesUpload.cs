@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace GlobalAutoCorrect.Core.Upload
+{
+    public interface IClientTablesUpload
+    {
+        Task UploadTables();
+    }
+}

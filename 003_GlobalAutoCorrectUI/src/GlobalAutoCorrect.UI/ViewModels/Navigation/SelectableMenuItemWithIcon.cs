@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.UI.ViewModels.Navigation
+{
+    public class SelectableMenuItemWithIcon : SelectableMenuItem
+    {
+        public string Icon { get; set; }
+    }
+}

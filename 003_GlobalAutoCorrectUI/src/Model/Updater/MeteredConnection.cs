@@ -1,0 +1,10 @@
+namespace GlobalAutoCorrect.Core.Updater
+{
+    public class MeteredConnection : IMeteredConnection
+    {
+        public bool IsConnectionMetered()
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace GlobalAutoCorrect.Core.Updater
+{
+    class ServerVersionException : Exception
+    {
+        public ServerVersionException() : base() 
+        {
+            
+        }
+    }
+}
