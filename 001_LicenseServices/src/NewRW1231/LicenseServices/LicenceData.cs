@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
@@ -114,4 +117,50 @@ namespace Licensing
         Education = 1
     }
 
+    /// <summary>
+    /// The parameters of a licence file that its callers read.
+    /// </summary>
+    public class LicenseData
+    {
+        /// <summary>
+        /// The features the licence grants, each one present being true; null when the licence could not be read.
+        /// </summary>
+        public Dictionary<string, bool> Features { get; set; }
+    }
+
+    /// <summary>
+    /// Reads a licence file whose lines are Parameter=Value, the parameters being those of <see cref="LicenceParameter"/>.
+    /// </summary>
+    public class LicenseService
+    {
+        public LicenseData Load(string path)
+        {
+            var licenseData = new LicenseData();
+            string[] lines;
+            try
+            {
+                lines = File.ReadAllLines(path);
+            }
+            catch (Exception)
+            {
+                return licenseData;
+            }
+
+            foreach (var line in lines)
+            {
+                var separator = line.IndexOf('=');
+                if (separator > 0 && line.Substring(0, separator).Trim() == LicenceParameter.Features.ToString())
+                {
+                    licenseData.Features = line.Substring(separator + 1)
+                        .Split(',')
+                        .Select(feature => feature.Trim())
+                        .Where(feature => feature.Length > 0)
+                        .Distinct()
+                        .ToDictionary(feature => feature, feature => true);
+                }
+            }
+
+            return licenseData;
+        }
+    }
 }

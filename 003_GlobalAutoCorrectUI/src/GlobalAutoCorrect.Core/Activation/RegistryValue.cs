@@ -121,6 +121,12 @@ namespace GlobalAutoCorrect.Core.Activation
         [RegistryValue("EnableLocalFileLogging")]
         EnableLocalFileLogging,
         [RegistryValue("RemindAboutNonUrgentTelUpgrades")]
-        RemindAboutNonUrgentTelUpgrades
+        RemindAboutNonUrgentTelUpgrades,
+        [RegistryValue("Desktop_Shortcut")]
+        Desktop_Shortcut,
+        [RegistryValue("Startup_Shortcut")]
+        Startup_Shortcut,
+        [RegistryValue("Appdata_Folder")]
+        Appdata_Folder
     }
 }

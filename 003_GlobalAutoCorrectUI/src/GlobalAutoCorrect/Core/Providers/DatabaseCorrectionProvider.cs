@@ -5,7 +5,6 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Threading.Tasks;
 using GlobalAutoCorrect.Database;
-using GlobalAutoCorrect.Database.Sql;
 
 namespace GlobalAutoCorrect.Core.Providers
 {

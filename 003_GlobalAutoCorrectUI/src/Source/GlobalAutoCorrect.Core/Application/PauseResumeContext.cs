@@ -1,4 +1,4 @@
-using GlobalAutoCorrect.MVVM;
+using MVVM;
 using GlobalAutoCorrect.Resources;
 
 namespace GlobalAutoCorrect.Core

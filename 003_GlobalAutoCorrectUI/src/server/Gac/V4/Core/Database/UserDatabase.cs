@@ -6,7 +6,6 @@ using GlobalAutoCorrect.Core;
 using System.Data.Common;
 using GlobalAutoCorrect.Core.SystemInformation;
 using GlobalAutoCorrect.Core.UserSettings;
-using GlobalAutoCorrect.Core.Utility;
 
 namespace GlobalAutoCorrect.Database
 {
@@ -129,7 +128,7 @@ namespace GlobalAutoCorrect.Database
 
             {
                 var sql = "insert or ignore into " + TableNames.UserSettingsTable + " (Key, Value)" +
-                          $" values ('{UserSettingKeys.ShareDataPrompt}', '{ShareMyDataPrompt.ShareMyData.Null}') ";
+                          $" values ('{UserSettingKeys.ShareDataPrompt}', '{Core.ShareMyDataPrompt.ShareMyData.Null}') ";
                 ExecuteCommand(userDbConnection, sql);
             }
 

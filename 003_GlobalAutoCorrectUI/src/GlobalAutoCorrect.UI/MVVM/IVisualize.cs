@@ -1,0 +1,9 @@
+using MVVM;
+
+namespace GlobalAutoCorrect.UI.MVVM
+{
+    public interface IVisualize
+    {
+        void ShowModalDialog(DialogViewModel dialogViewModel);
+    }
+}

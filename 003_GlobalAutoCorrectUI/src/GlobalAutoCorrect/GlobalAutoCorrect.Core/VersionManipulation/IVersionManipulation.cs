@@ -1,0 +1,9 @@
+using System;
+
+namespace GlobalAutoCorrect.Core.VersionManipulation
+{
+    public interface IVersionManipulation
+    {
+        Version ToVersion(string stringVersion);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobalAutoCorrect.Database
+{
+    public interface ISchemaCreation
+    {
+        void CreateSchema(string dBConnectionAsString);
+    }
+}
