@@ -116,7 +116,17 @@ namespace GlobalAutoCorrect.Core.Storage
             var aes = new AesManaged();
             var passwordDeriveBytes = new PasswordDeriveBytes(password, new byte[32]);
             var derivationIv = new byte[8];
-            var key = passwordDeriveBytes.CryptDeriveKey("RC2", "SHA1", 128, derivationIv);
+            byte[] key;
+            try
+            {
+                key = passwordDeriveBytes.CryptDeriveKey("RC2", "SHA1", 128, derivationIv);
+            }
+            catch (NotSupportedException)
+            {
+                // Mono has no CryptoAPI: derive the key as it does, from the SHA-1 of the password alone.
+                key = new byte[16];
+                Array.Copy(SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(password)), key, 16);
+            }
 
             this.Decrypt = aes.CreateDecryptor(key, new byte[16]);
             this.Encrypt = aes.CreateEncryptor(key, new byte[16]);
