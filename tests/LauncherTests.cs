@@ -18,13 +18,14 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("False", false)]
-        [InlineData("True", true)]
-        [InlineData(null, true)]
-        public void LauncherStartsTheProgramUnlessTheUserTurnedItOff(string startOnStartup, bool started)
+        [InlineData(true, "False", false)]
+        [InlineData(true, "True", true)]
+        [InlineData(true, null, true)]
+        [InlineData(false, null, true)]
+        public void LauncherStartsTheProgramUnlessTheUserTurnedItOff(bool database, string startOnStartup, bool started)
         {
             var appData = Path.Combine(folder, "config");
-            if (startOnStartup != null)
+            if (database)
             {
                 var dbPath = Path.Combine(appData, UserDatabase.JalnetroFolder, UserDatabase.RwAcSubFolder, UserDatabase.UsersDatabase);
                 Directory.CreateDirectory(Path.GetDirectoryName(dbPath));
@@ -34,7 +35,10 @@ namespace Tests
                 {
                     var repository = new SqlUserSettingsRepository(sqlExecution);
                     repository.Set(UserSettingKeys.SoftwinPgStartOnStartup, "Yes");
-                    repository.Set(UserSettingKeys.StartOnStartup, startOnStartup);
+                    if (startOnStartup != null)
+                    {
+                        repository.Set(UserSettingKeys.StartOnStartup, startOnStartup);
+                    }
                 }
                 connection.Close();
             }
@@ -62,6 +66,28 @@ namespace Tests
                 Thread.Sleep(100);
             }
             Assert.Equal(started, File.Exists(mark));
+        }
+
+        [Theory]
+        [InlineData("yes", true, true)]
+        [InlineData("later", false, false)]
+        [InlineData("never", false, true)]
+        public void StartupPromptAnswersSetStartOnStartupAndWhetherToAskAgain(string answer, bool startOnStartup, bool neverAsk)
+        {
+            var connection = UserDatabase.CreateDatabase(Path.Combine(folder, "Users.db"), Guid.NewGuid, TimeSpan.FromDays(7), "English", "4.0");
+            connection.Open();
+            using (var sqlExecution = new SqlExecution(2, () => connection))
+            {
+                var settings = new ObservableUserSettingsRepository(new SqlUserSettingsRepository(sqlExecution));
+                var prompt = new StartupPrompt(settings);
+                var action = answer == "yes" ? prompt.yesAction : answer == "later" ? (Action)prompt.askLaterAction : prompt.neverAction;
+                action();
+
+                var repository = new SqlUserSettingsRepository(sqlExecution);
+                Assert.Equal(startOnStartup, repository.GetOrDefault(UserSettingKeys.StartOnStartup, !startOnStartup));
+                Assert.Equal(neverAsk, repository.GetOrDefault(UserSettingKeys.StartOnStartup_NeverAsk, !neverAsk));
+            }
+            connection.Close();
         }
     }
 }
