@@ -45,7 +45,7 @@ namespace RwAcLauncher
                 object value = null;
                 repository.TryGet(GlobalAutoCorrect.Core.UserSettings.UserSettingKeys.StartOnStartup, out value);
                 conn.Close();
-                if (string.Compare(value?.ToString(), "False", true, System.Globalization.CultureInfo.CurrentCulture) == 0)
+                if (string.Compare(value.ToString(), "False", true, System.Globalization.CultureInfo.CurrentCulture) == 0)
                 {
                     return false;
                 }
