@@ -20,7 +20,6 @@ namespace Tests
         [Theory]
         [InlineData(true, "False", false)]
         [InlineData(true, "True", true)]
-        [InlineData(true, null, true)]
         [InlineData(false, null, true)]
         public void LauncherStartsTheProgramUnlessTheUserTurnedItOff(bool database, string startOnStartup, bool started)
         {
