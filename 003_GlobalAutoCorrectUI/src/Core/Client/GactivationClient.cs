@@ -39,7 +39,6 @@ namespace GlobalAutoCorrect.Core.Client
 
             var content = new StringContent(BuildJson(data).ToString(), System.Text.Encoding.UTF8, "application/json");
 
-            using (client)
             using (HttpResponseMessage response = await client.PostAsync(url, content))
             {
                 var obj = JsonConvert.DeserializeObject<GacActivationResponse>(await response.Content.ReadAsStringAsync());
@@ -66,7 +65,6 @@ namespace GlobalAutoCorrect.Core.Client
 
             var content = new StringContent(BuildJson(data).ToString(), System.Text.Encoding.UTF8, "application/json");
 
-            using (client)
             using (HttpResponseMessage response = await client.PutAsync(url, content))
             {
                 var obj = JsonConvert.DeserializeObject<GacActivationResponse>(await response.Content.ReadAsStringAsync());

@@ -106,6 +106,7 @@ namespace GlobalAutoCorrect.Core.Updater
             catch (Exception e)
             {
                 LogProvider.Log(LogLevel.Error, "Error downloading update msi - "+e.Message, "Update", "download");
+                TryDelete(downloadPath);
                 return new UpdateResult(ResourceFormatStringCommands.UpdateErrorDownloadingLatestVersion(), RetrySeverity.Hourly);
             }
 
