@@ -3,9 +3,14 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
+using GacServer;
 using GlobalAutoCorrect;
 using GlobalAutoCorrect.Core.Providers;
+using GlobalAutoCorrect.Core.ShareMyDataPrompt;
+using GlobalAutoCorrect.Core.UserSettings;
 using GlobalAutoCorrect.Database;
 using GlobalAutoCorrect.Windows.InputHandling;
 using Xunit;
@@ -16,13 +21,7 @@ namespace Tests
     {
         private readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
 
-        public void Dispose()
-        {
-            Directory.Delete(folder, true);
-        }
-
-        [Fact]
-        public async Task TypedMisspellingIsReplacedRecordedAndCounted()
+        public ProgramTests()
         {
             using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(folder, "GAC_en_GB.db")))
             {
@@ -31,9 +30,17 @@ namespace Tests
                     "create table AutoCorrections (Incorrect TEXT PRIMARY KEY, Correct TEXT, Removed INTEGER);" +
                     "insert into AutoCorrections values ('teh', 'the', 0)", connection).ExecuteNonQuery();
             }
+        }
 
-            var userDatabase = UserDatabase.CreateDatabase(Path.Combine(folder, "Users.db"), Guid.NewGuid, TimeSpan.FromDays(7), "English", ProgramServices.SchemaVersion);
-            using (var services = new ProgramServices(userDatabase, folder, "http://127.0.0.1:9/upload"))
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public async Task TypedMisspellingIsReplacedRecordedAndCounted()
+        {
+            using (var services = new ProgramServices(CreateUserDatabase(), folder, "http://127.0.0.1:9/upload"))
             {
                 await services.CorrectionsLoaded;
                 var replaced = new List<string>();
@@ -55,6 +62,31 @@ namespace Tests
                 Assert.Equal(CorrectionProviders.SolnoLio, ((GlobalAutoCorrect.UI.ViewModels.CorrectionModule.CorrectionCountViewModel)history["the"].CorrectionAttempts.Single()).Source);
                 Assert.Equal(CorrectionProviders.Intelligent, ((GlobalAutoCorrect.UI.ViewModels.CorrectionModule.CorrectionCountViewModel)history["cat"].CorrectionAttempts.Single()).Source);
             }
+        }
+
+        [Fact]
+        public async Task AgreedUsageDataIsUploadedFromTheUserDatabase()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using (new StandInServer(port, folder))
+            using (var services = new ProgramServices(CreateUserDatabase(), folder, $"http://127.0.0.1:{port}/upload"))
+            {
+                services.UserSettings.Set(UserSettingKeys.ShareDataPrompt, ShareMyData.Agree);
+                services.UserSettings.Set(UserSettingKeys.UploadDate, DateTime.Now.AddDays(-1));
+
+                await services.Upload.UploadTables();
+
+                var guid = services.UserSettings.GetOrDefault(UserSettingKeys.Guid, string.Empty);
+                Assert.Equal("Incorrect,Correct,Removed", File.ReadAllText(Path.Combine(folder, "uploads", guid, "AutoCorrections.csv")).Trim());
+            }
+        }
+
+        private SQLiteConnection CreateUserDatabase()
+        {
+            return UserDatabase.CreateDatabase(Path.Combine(folder, "Users.db"), Guid.NewGuid, TimeSpan.FromDays(7), "English", ProgramServices.SchemaVersion);
         }
 
         private class TypedTextReplacement : IReplaceTypedText

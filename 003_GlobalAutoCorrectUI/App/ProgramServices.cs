@@ -112,8 +112,9 @@ namespace GlobalAutoCorrect
                 : new PronunciationProvider(textToSpeech);
             SettingsDictionaryBuilder = new SettingsDictionaryBuilder(new SettingsDictionaryProvider(languageData));
 
+            // ExportAsCsv opens a copy of the connection it is given, which therefore must not be open.
             Upload = new ClientTablesUpload(
-                new ExportAsCsv(userDatabase),
+                new ExportAsCsv(new SQLiteConnection(userDatabase.ConnectionString, true)),
                 UserSettings,
                 new GacTimer(TimeSpan.FromHours(1)),
                 UploadInterval,
