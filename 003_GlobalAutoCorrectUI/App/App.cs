@@ -90,7 +90,7 @@ namespace GlobalAutoCorrect
                 new List<ISerialCheckers> { SerialNumberChecker.V41Windows, SerialNumberChecker.V4Windows, SerialNumberChecker.OldWin, SerialNumberChecker.OldMac },
                 new SerialNumberChecker(),
                 dialogs,
-                Exit);
+                CloseApplication);
 
             if (isRwAutoCorrect)
             {
@@ -173,7 +173,7 @@ namespace GlobalAutoCorrect
             trayMenu.ItemsSource = new[]
             {
                 new ContextMenuItem(new FormatStringCommand("TrayOpen"), mainWindow.Show),
-                new ContextMenuItem(new FormatStringCommand("TrayExit"), Exit)
+                new ContextMenuItem(new FormatStringCommand("TrayExit"), CloseApplication)
             };
             trayIcon = new System.Windows.Forms.NotifyIcon
             {
@@ -269,7 +269,7 @@ namespace GlobalAutoCorrect
             }
         }
 
-        private void Exit()
+        private void CloseApplication()
         {
             Dispatcher.Invoke(() =>
             {
