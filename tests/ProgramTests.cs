@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using GacServer;
 using GlobalAutoCorrect;
@@ -67,10 +65,7 @@ namespace Tests
         [Fact]
         public async Task AgreedUsageDataIsUploadedFromTheUserDatabase()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            var port = ServerJobsTests.FreePort();
             using (new StandInServer(port, folder))
             using (var services = new ProgramServices(CreateUserDatabase(), folder, $"http://127.0.0.1:{port}/upload"))
             {

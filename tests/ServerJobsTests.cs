@@ -45,12 +45,21 @@ namespace Tests
         private readonly RegistryValues registry = new RegistryValues(@"HKEY_CURRENT_USER\" + RegistryKey);
         private readonly Ui ui = new Ui();
 
-        public ServerJobsTests()
+        /// <summary>
+        /// A port on 127.0.0.1 that nothing listens on, for a stand-in server of a test's own.
+        /// </summary>
+        internal static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            return port;
+        }
+
+        public ServerJobsTests()
+        {
+            var port = FreePort();
             server = new StandInServer(port, folder);
             address = $"http://127.0.0.1:{port}";
 
