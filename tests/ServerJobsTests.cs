@@ -104,7 +104,7 @@ namespace Tests
         [InlineData("0000000000000000000000000", 29, 1)]
         [InlineData("0000000000000000000000000", 30, 0)]
         [InlineData("12345", -1, 0)]
-        public async Task AMalformedSerialLeavesTheTrialPromptWhoseCloseEndsTheProgram(string serial, int installedDaysAgo, int daysLeft)
+        public async Task AMalformedSerialLeavesTheTrialPromptWhoseCloseEndsTheProgramOnlyOnceTheTrialHasEnded(string serial, int installedDaysAgo, int daysLeft)
         {
             registry.SetValue(RegistryValue.Serial, serial);
             registry.SetValue(RegistryValue.InstallDate, DateTime.Now.AddDays(-installedDaysAgo).ToString("yyyyMMdd"));
@@ -117,8 +117,10 @@ namespace Tests
             Assert.Equal(daysLeft > 0, prompt is TrialSerialNumberPromptWithDaysLeftViewModel);
             Assert.Equal(daysLeft, (prompt as TrialSerialNumberPromptWithDaysLeftViewModel)?.DaysLeft ?? 0);
             Assert.Empty(ui.Dialogs);
+            var promptClosed = false;
+            prompt.CloseDialog = () => promptClosed = true;
             prompt.CloseCommand.Execute(null);
-            Assert.True(closed);
+            Assert.Equal(new[] { daysLeft > 0, daysLeft == 0 }, new[] { promptClosed, closed });
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Windows;
@@ -75,6 +74,7 @@ namespace GlobalAutoCorrect
             var registry = new RegistryValues(isRwAutoCorrect
                 ? @"HKEY_LOCAL_MACHINE\SOFTWARE\Jalnetro\Read&Write AutoCorrect"
                 : @"HKEY_LOCAL_MACHINE\SOFTWARE\Jalnetro\Global AutoCorrect");
+            var serialNumberChecker = new SerialNumberChecker();
             var activation = new Activation(
                 new SerialNumberActivation(
                     services.UserSettings,
@@ -87,8 +87,8 @@ namespace GlobalAutoCorrect
                 dialogs,
                 new Trial(TrialDays),
                 registry,
-                new List<ISerialCheckers> { SerialNumberChecker.V41Windows, SerialNumberChecker.V4Windows, SerialNumberChecker.OldWin, SerialNumberChecker.OldMac },
-                new SerialNumberChecker(),
+                SerialNumberChecker.ProductCheckers(),
+                serialNumberChecker,
                 dialogs,
                 CloseApplication);
 
@@ -130,10 +130,22 @@ namespace GlobalAutoCorrect
                 services.UserSettings.Observe<bool>(UserSettingKeys.StartOnStartup, startOnStartup => KeepStartupShortcut(startUp, startOnStartup));
             }
 
-            ShowMainWindow(dialogs, isRwAutoCorrect);
+            ShowMainWindow(dialogs, isRwAutoCorrect, isRwAutoCorrect ? ResourceFormatStringCommands.Title().ToString() : SerialTitle(registry, serialNumberChecker));
         }
 
-        private void ShowMainWindow(Dialogs dialogs, bool isRwAutoCorrect)
+        /// <summary>
+        /// The title, followed by the licence type of a serial in the registry that passes the checksum.
+        /// </summary>
+        private static string SerialTitle(IRegistryValues registry, ISerialNumberChecker serialNumberChecker)
+        {
+            var serial = registry.GetValue(RegistryValue.Serial);
+            var title = string.IsNullOrWhiteSpace(serial) || !serialNumberChecker.CheckSerialNumberMatchedChecksum(SerialNumberChecker.ProductCheckers(), serial)
+                ? serialNumberChecker.GetV4SerialTitle(V4SerialType.None)
+                : serialNumberChecker.GetV4SerialTitle(serialNumberChecker.CheckIfV4SerialAndType(serial));
+            return string.IsNullOrEmpty(title.LicenceType) ? title.Title : $"{title.Title} - {title.LicenceType}";
+        }
+
+        private void ShowMainWindow(Dialogs dialogs, bool isRwAutoCorrect, string title)
         {
             var progress = new Progress<double>();
             var navigation = new NavigationViewModel(
@@ -161,7 +173,7 @@ namespace GlobalAutoCorrect
             DockPanel.SetDock(navigationView, Dock.Left);
             layout.Children.Add(navigationView);
             layout.Children.Add(page);
-            mainWindow = new Window { Title = ResourceFormatStringCommands.Title().ToString(), Width = 900, Height = 600, Content = layout };
+            mainWindow = new Window { Title = title, Width = 900, Height = 600, Content = layout };
             mainWindow.Closing += (sender, closing) =>
             {
                 closing.Cancel = true;
@@ -178,7 +190,7 @@ namespace GlobalAutoCorrect
             trayIcon = new System.Windows.Forms.NotifyIcon
             {
                 Icon = System.Drawing.SystemIcons.Application,
-                Text = ResourceFormatStringCommands.Title().ToString(),
+                Text = title,
                 Visible = true
             };
             trayIcon.MouseClick += (sender, click) => trayMenu.IsOpen = true;

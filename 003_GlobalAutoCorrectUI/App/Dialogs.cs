@@ -26,18 +26,29 @@ namespace GlobalAutoCorrect
         }
 
         /// <summary>
-        /// The view model's own commands are its only way out.
+        /// The view model's own commands are its only way out, beside the program's shutdown (which closes every window).
         /// </summary>
         public void ShowModalDialog(DialogViewModel dialogViewModel)
         {
-            Application.Current.Dispatcher.Invoke(() => new Window
+            Application.Current.Dispatcher.Invoke(() =>
             {
-                WindowStyle = WindowStyle.None,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                WindowStartupLocation = WindowStartupLocation.CenterScreen,
-                Topmost = true,
-                Content = dialogViewModel
-            }.ShowDialog());
+                var window = new Window
+                {
+                    WindowStyle = WindowStyle.None,
+                    SizeToContent = SizeToContent.WidthAndHeight,
+                    WindowStartupLocation = WindowStartupLocation.CenterScreen,
+                    Topmost = true,
+                    Content = dialogViewModel
+                };
+                var closedByDialog = false;
+                dialogViewModel.CloseDialog = () =>
+                {
+                    closedByDialog = true;
+                    window.Close();
+                };
+                window.Closing += (sender, closing) => closing.Cancel = !closedByDialog;
+                window.ShowDialog();
+            });
         }
 
         private static void Show(FormatStringCommand title, FormatStringCommand message, params DialogAction[] actions)

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Threading;
 
@@ -25,5 +26,9 @@ namespace MVVM
 
     public abstract class DialogViewModel : ViewModel
     {
+        /// <summary>
+        /// Closes the window the dialog is shown in: set by whoever shows it.
+        /// </summary>
+        public Action CloseDialog { get; set; } = () => { };
     }
 }

@@ -14,6 +14,14 @@ namespace GlobalAutoCorrect.Core.Activation
         public static readonly SerialCheckers OldWin = new SerialCheckers(36, 20, 40, 28, 20);
         public static readonly SerialCheckers OldMac = new SerialCheckers(26, 30, 14, 19, 23);
 
+        /// <summary>
+        /// The checkers of the serial numbers that Global AutoCorrect accepts.
+        /// </summary>
+        public static List<ISerialCheckers> ProductCheckers()
+        {
+            return new List<ISerialCheckers> { V41Windows, V4Windows, OldWin, OldMac };
+        }
+
         public bool CheckSerialNumberMatchedChecksum(List<ISerialCheckers> serialCheckers, string serialNumber)
         {
             if (serialCheckers == null)

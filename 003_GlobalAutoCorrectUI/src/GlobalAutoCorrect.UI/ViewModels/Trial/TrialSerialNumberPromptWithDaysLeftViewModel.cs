@@ -1,9 +1,10 @@
 using System;
+using MVVM;
 
 namespace GlobalAutoCorrect.UI.ViewModels.Trial
 {
     /// <summary>
-    /// The trial prompt while days of the trial are left.
+    /// The trial prompt while days of the trial are left: Close closes only the prompt, and the trial goes on.
     /// </summary>
     class TrialSerialNumberPromptWithDaysLeftViewModel : TrialSerialNumberPromptWhenExpiredViewModel
     {
@@ -11,6 +12,7 @@ namespace GlobalAutoCorrect.UI.ViewModels.Trial
             : base(closeAction)
         {
             DaysLeft = daysLeft;
+            CloseCommand = new DelegateCommand(_ => CloseDialog());
         }
 
         public int DaysLeft { get; }
