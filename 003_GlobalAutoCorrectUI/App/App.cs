@@ -8,6 +8,7 @@ using GlobalAutoCorrect.Core.Activation;
 using GlobalAutoCorrect.Core.Restore;
 using GlobalAutoCorrect.Core.ShareMyDataPrompt;
 using GlobalAutoCorrect.Core.StartUp;
+using GlobalAutoCorrect.Core.SystemInformation;
 using GlobalAutoCorrect.Core.Updater;
 using GlobalAutoCorrect.Core.UserSettings;
 using GlobalAutoCorrect.Database;
@@ -148,12 +149,15 @@ namespace GlobalAutoCorrect
         private void ShowMainWindow(Dialogs dialogs, bool isRwAutoCorrect, string title)
         {
             var progress = new Progress<double>();
+            var upgradeRepository = new SoftwareUpgradeRepository(ConfigurationManager.AppSettings["UpdateVersionUrl"], ConfigurationManager.AppSettings["UpdateInstallerUrl"]);
             var navigation = new NavigationViewModel(
                 services.TotalCorrectionsCounter,
                 services.UserSettings,
+                upgradeRepository,
                 dialogs,
-                new GlobalAutoCorrectUpdater(new SoftwareUpgradeRepository(), services.UserSettings, progress),
+                new GlobalAutoCorrectUpdater(upgradeRepository, services.UserSettings, progress),
                 progress,
+                new AssemblyInformation(),
                 StoppedTimer(TimeSpan.FromDays(1)),
                 StoppedTimer(TimeSpan.FromHours(1)),
                 isRwAutoCorrect);
