@@ -5,8 +5,8 @@ using GlobalAutoCorrect.Windows.InputHandling;
 namespace GlobalAutoCorrect.Windows.Hooks
 {
     /// <summary>
-    /// Low-level keyboard and mouse hooks reporting the characters the user types, backspaces and clicks in any
-    /// program. Keys sent by <see cref="KeyboardInput"/> are left out.
+    /// Low-level keyboard and mouse hooks reporting the characters the user types, backspaces, and clicks and keys that
+    /// move the caret in any program. Keys sent by <see cref="KeyboardInput"/> are left out.
     /// </summary>
     public class KeyboardHook : IDisposable
     {
@@ -18,6 +18,9 @@ namespace GlobalAutoCorrect.Windows.Hooks
         private const int WmMiddleButtonDown = 0x0207;
         private const uint VirtualKeyBack = 0x08;
         private const uint VirtualKeyShift = 0x10;
+        private const uint VirtualKeyPageUp = 0x21;
+        private const uint VirtualKeyDown = 0x28;
+        private const uint VirtualKeyDelete = 0x2E;
         private const uint DoNotChangeKeyboardState = 0x4;
 
         // Kept in fields so that the garbage collector does not take them while Windows calls them.
@@ -36,7 +39,10 @@ namespace GlobalAutoCorrect.Windows.Hooks
 
         public event EventHandler Backspace = delegate { };
 
-        public event EventHandler Clicked = delegate { };
+        /// <summary>
+        /// A click, or Page Up, Page Down, End, Home, an arrow or Delete: the caret leaves the word being typed.
+        /// </summary>
+        public event EventHandler CaretMoved = delegate { };
 
         /// <summary>
         /// Installs the hooks. Call it on a thread that runs a message loop, such as the UI thread.
@@ -83,6 +89,12 @@ namespace GlobalAutoCorrect.Windows.Hooks
                 return;
             }
 
+            if ((key.VirtualKey >= VirtualKeyPageUp && key.VirtualKey <= VirtualKeyDown) || key.VirtualKey == VirtualKeyDelete)
+            {
+                CaretMoved(this, EventArgs.Empty);
+                return;
+            }
+
             // GetKeyState first brings this thread's keyboard state up to date with the keys held down.
             var keyboardState = new byte[256];
             GetKeyState(VirtualKeyShift);
@@ -101,7 +113,7 @@ namespace GlobalAutoCorrect.Windows.Hooks
             var button = (int)message;
             if (code >= 0 && (button == WmLeftButtonDown || button == WmRightButtonDown || button == WmMiddleButtonDown))
             {
-                Clicked(this, EventArgs.Empty);
+                CaretMoved(this, EventArgs.Empty);
             }
             return CallNextHookEx(IntPtr.Zero, code, message, data);
         }

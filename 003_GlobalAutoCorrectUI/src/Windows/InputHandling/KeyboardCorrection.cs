@@ -17,7 +17,7 @@ namespace GlobalAutoCorrect.Windows.InputHandling
             var wordHandler = new WordHandler(autoCorrect, new KeyboardInput());
             keyboardHook.CharacterTyped += (s, character) => wordHandler.Type(character);
             keyboardHook.Backspace += (s, e) => wordHandler.Backspace();
-            keyboardHook.Clicked += (s, e) => wordHandler.NewWord();
+            keyboardHook.CaretMoved += (s, e) => wordHandler.NewWord();
             activeWindowMonitor.ActiveWindowHasChanged += (s, e) => wordHandler.NewWord();
         }
 
