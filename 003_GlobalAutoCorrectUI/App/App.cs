@@ -135,14 +135,12 @@ namespace GlobalAutoCorrect
         }
 
         /// <summary>
-        /// The title, followed by the licence type of a serial in the registry that passes the checksum.
+        /// The title, followed by the licence type of a v4 serial in the registry that passes the checksum
+        /// (CheckIfV4SerialAndType checks it: any other serial gives the title alone).
         /// </summary>
         private static string SerialTitle(IRegistryValues registry, ISerialNumberChecker serialNumberChecker)
         {
-            var serial = registry.GetValue(RegistryValue.Serial);
-            var title = string.IsNullOrWhiteSpace(serial) || !serialNumberChecker.CheckSerialNumberMatchedChecksum(SerialNumberChecker.ProductCheckers(), serial)
-                ? serialNumberChecker.GetV4SerialTitle(V4SerialType.None)
-                : serialNumberChecker.GetV4SerialTitle(serialNumberChecker.CheckIfV4SerialAndType(serial));
+            var title = serialNumberChecker.GetV4SerialTitle(serialNumberChecker.CheckIfV4SerialAndType(registry.GetValue(RegistryValue.Serial)));
             return string.IsNullOrEmpty(title.LicenceType) ? title.Title : $"{title.Title} - {title.LicenceType}";
         }
 
