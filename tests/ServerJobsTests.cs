@@ -203,6 +203,23 @@ namespace Tests
             Assert.False(new CertificateVerification().CheckCertificateOnMsi(downloaded));
         }
 
+        [Fact]
+        public async Task AnUnsignedInstallerTheServerDoesNotVouchForIsRemovedAndRetriedDaily()
+        {
+            var updater = NewUpdater("99.0.0.0", new Progress<double>(), out var updates);
+            File.WriteAllBytes(Path.Combine(updates, "GlobalAutoCorrect.exe"), new byte[1000]);
+            File.WriteAllText(Path.Combine(updates, "GAC_Win_novalidate.txt"), "not the updater's text");
+            var leftInTemp = Directory.GetFiles(Path.GetTempPath(), "GAC*.exe").Length;
+            var ran = new List<string>();
+
+            var refused = await updater.Update(() => Task.FromResult(true), CancellationToken.None, ran.Add);
+
+            Assert.Equal("UpdateErrorCertificateVerification", refused.ErrorMessage.ToString());
+            Assert.Equal(RetrySeverity.Daily, refused.ErrorRetrySeverity);
+            Assert.Empty(ran);
+            Assert.Equal(leftInTemp, Directory.GetFiles(Path.GetTempPath(), "GAC*.exe").Length);
+        }
+
         [Theory]
         [InlineData("0.1.0.0", false, "UpdateCheckButtonPromptTitle: UpdateCheckButtonPromptMessage")]
         [InlineData("99.0.0.0", true, "UpdateErrorTitle: UpdateErrorDownloadingLatestVersion")]
@@ -240,7 +257,7 @@ namespace Tests
             updates = Directory.CreateDirectory(Path.Combine(folder, "updates")).FullName;
             File.WriteAllText(Path.Combine(updates, "GACcurrentversion.txt"), servedVersion);
             var repository = new SoftwareUpgradeRepository(address + "/updates/GACcurrentversion.txt", address + "/updates/GlobalAutoCorrect.exe");
-            return new GlobalAutoCorrectUpdater(repository, settings, progress);
+            return new GlobalAutoCorrectUpdater(repository, settings, progress, address + "/updates/GAC_Win_novalidate.txt");
         }
 
         /// <summary>

@@ -153,7 +153,7 @@ namespace GlobalAutoCorrect
                 services.UserSettings,
                 upgradeRepository,
                 dialogs,
-                new GlobalAutoCorrectUpdater(upgradeRepository, services.UserSettings, progress),
+                new GlobalAutoCorrectUpdater(upgradeRepository, services.UserSettings, progress, ConfigurationManager.AppSettings["UpdateVerificationUrl"]),
                 progress,
                 new AssemblyInformation(),
                 StoppedTimer(TimeSpan.FromDays(1)),

@@ -9,7 +9,8 @@
 //                                       (GactivationClient.StreamTable, base address .../upload)
 // GET /updates/<file>                   <folder>/updates/<file> with its length, or 404 when missing
 //                                       (SoftwareUpgradeRepository: updates/GACcurrentversion.txt holds the
-//                                       version, updates/GlobalAutoCorrect.exe is the installer)
+//                                       version, updates/GlobalAutoCorrect.exe is the installer; GlobalAutoCorrectUpdater:
+//                                       updates/GAC_Win_novalidate.txt holds the text that lets an unsigned one run)
 using System;
 using System.IO;
 using System.Linq;

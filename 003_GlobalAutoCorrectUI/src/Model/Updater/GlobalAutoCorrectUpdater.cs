@@ -23,11 +23,17 @@ namespace GlobalAutoCorrect.Core.Updater
         private readonly IAssemblyInformation assemblyInformation;
         private string latestServerVersion;
         private static string serverBackupVerificationString = "7823gr82q3g87rgq283g7482q^%$%^456845w84tw387thg34th3w845345�$%�$%�$*%";
-        private static string serverBackupVerificationUrl = "https://downloads.example/GAC_Win_novalidate.txt";
+        private string serverBackupVerificationUrl = "https://downloads.example/GAC_Win_novalidate.txt";
 
         public GlobalAutoCorrectUpdater(ISoftwareUpgradeRepository softwareUpgradeRepository, IObservableUserSettingsRepository userSettingsRepository, Progress<double> progressIndicator)
             : this(softwareUpgradeRepository, userSettingsRepository, progressIndicator, new CertificateVerification(), new AssemblyInformation())
         {
+        }
+
+        public GlobalAutoCorrectUpdater(ISoftwareUpgradeRepository softwareUpgradeRepository, IObservableUserSettingsRepository userSettingsRepository, Progress<double> progressIndicator, string serverBackupVerificationUrl)
+            : this(softwareUpgradeRepository, userSettingsRepository, progressIndicator)
+        {
+            this.serverBackupVerificationUrl = serverBackupVerificationUrl ?? this.serverBackupVerificationUrl;
         }
 
         public GlobalAutoCorrectUpdater(ISoftwareUpgradeRepository softwareUpgradeRepository, 
