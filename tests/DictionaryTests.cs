@@ -39,6 +39,8 @@ namespace Tests
                     var builder = new SettingsDictionaryBuilder(provider);
                     var categories = new List<string> { (await provider.GetWordCategoryMappings())["Food"] };
                     var output = Path.Combine(folder, "Custom");
+                    byte[] dicWhenBuilt = null;
+                    builder.DictionaryDicFileBuilt += (s, e) => dicWhenBuilt = dicWhenBuilt ?? File.ReadAllBytes(output + ".dic");
 
                     await builder.BuildDictionaryTextFile(categories, output);
                     await builder.BuildDictionaryDicFile(categories, output);
@@ -46,6 +48,7 @@ namespace Tests
                     var newLine = Environment.NewLine;
                     Assert.Equal(Encoding.UTF8.GetBytes("café" + newLine + "pasta" + newLine), File.ReadAllBytes(output + ".txt"));
                     Assert.Equal(Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes("café" + newLine)), File.ReadAllBytes(output + ".dic"));
+                    Assert.Equal(File.ReadAllBytes(output + ".dic"), dicWhenBuilt);
 
                     builder.DeleteDictionaryTextFile(output);
                     builder.DeleteDictionaryDicFile(output);

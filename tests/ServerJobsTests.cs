@@ -139,7 +139,7 @@ namespace Tests
         [Fact]
         public async Task AgreedUsageDataIsUploadedAsCsvWhenDue()
         {
-            using (var insert = new SQLiteCommand("insert into AutoCorrections values ('teh', 'the', 0), ('adn', 'and', 1)", connection))
+            using (var insert = new SQLiteCommand("insert into AutoCorrections values ('teh', 'the', 0), ('adn', 'and', 1), ('thier', 'their, \"there\"', 0)", connection))
             {
                 insert.ExecuteNonQuery();
             }
@@ -155,7 +155,7 @@ namespace Tests
 
             settings.Set(UserSettingKeys.ShareDataPrompt, ShareMyData.Agree);
             await upload.UploadTables();
-            Assert.Equal(new[] { "Incorrect,Correct,Removed", "teh,the,0", "adn,and,1" }, File.ReadAllLines(Path.Combine(uploads, "AutoCorrections.csv")));
+            Assert.Equal(new[] { "Incorrect,Correct,Removed", "teh,the,0", "adn,and,1", "thier,\"their, \"\"there\"\"\",0" }, File.ReadAllLines(Path.Combine(uploads, "AutoCorrections.csv")));
             Assert.Equal(new[] { "Word" }, File.ReadAllLines(Path.Combine(uploads, "IAC_banned.csv")));
             Assert.True(settings.GetOrDefault(UserSettingKeys.UploadDate, DateTime.MinValue) > DateTime.Now.AddDays(6));
 

@@ -63,9 +63,9 @@ namespace GlobalAutoCorrect.Core.Dictionary
 
             string fullPathWithoutExtension = outputLocationWithoutExtension + ".dic";
 
-            DictionaryDicFileBuilt(this, null);
-
             await WriteToFileUnicode(fullPathWithoutExtension, result).ConfigureAwait(false);
+
+            DictionaryDicFileBuilt(this, null);
         }
 
         public void DeleteDictionaryDicFile(string outputLocationWithoutExtension)

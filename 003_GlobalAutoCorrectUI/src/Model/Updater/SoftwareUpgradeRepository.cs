@@ -9,8 +9,8 @@ namespace GlobalAutoCorrect.Core.Updater
 {
     public class SoftwareUpgradeRepository : ISoftwareUpgradeRepository
     {
-        private const string VersionUrl = "http://updates.example/download/gac/updates/win/GACcurrentversion.txt";
-        private const string MsiUrl = "http://updates.example/download/gac/updates/win/GlobalAutoCorrect.exe";
+        private const string VersionUrl = "https://updates.example/download/gac/updates/win/GACcurrentversion.txt";
+        private const string MsiUrl = "https://updates.example/download/gac/updates/win/GlobalAutoCorrect.exe";
         private const int BufferSize = 65536;
 
         private readonly string versionUrl;

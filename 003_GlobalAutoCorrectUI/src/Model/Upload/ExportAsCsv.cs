@@ -39,11 +39,11 @@ namespace GlobalAutoCorrect.Core.Upload
                                 if (i != 0)
                                 {
                                     sb.Append(',');
-                                    sb.Append(data[i]);
+                                    sb.Append(CsvField(data[i]));
                                 }
                                 else
                                 {
-                                    sb.Append(data[i]);
+                                    sb.Append(CsvField(data[i]));
                                 }
                             }
                             yield return sb.ToString();
@@ -77,6 +77,15 @@ namespace GlobalAutoCorrect.Core.Upload
                 }
             }
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// A value as a CSV field: quoted, with its quotes doubled, where it holds a comma, a quote or a line break.
+        /// </summary>
+        private static string CsvField(object value)
+        {
+            var text = Convert.ToString(value);
+            return text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0 ? text : "\"" + text.Replace("\"", "\"\"") + "\"";
         }
     }
 }

@@ -28,7 +28,7 @@ namespace GlobalAutoCorrect.Windows.InputHandling
             {
                 AddKey(inputs, VirtualKeyBack, 0, 0);
             }
-            foreach (var character in replacement)
+            foreach (var character in replacement.Replace("\r\n", "\n"))
             {
                 if (character == '\r' || character == '\n')
                 {

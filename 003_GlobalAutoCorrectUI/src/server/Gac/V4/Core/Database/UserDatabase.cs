@@ -35,11 +35,11 @@ namespace GlobalAutoCorrect.Database
         public static SQLiteConnection CreateDatabase(Func<Guid> newGuid, TimeSpan uploadDataTimeSpan, string initiallanguage, string schemaVersion, bool isRwAutoCorrect)
         {
             IsRwAutoCorrect = isRwAutoCorrect;
-            var userDbPath = UserDbPath();
             if (IsRwAutoCorrect)
             {
                 RegistryKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Jalnetro\Read&Write AutoCorrect";
             }
+            var userDbPath = UserDbPath();
 
             return CreateDatabase(userDbPath, newGuid, uploadDataTimeSpan, initiallanguage, schemaVersion);
         }
@@ -232,7 +232,7 @@ namespace GlobalAutoCorrect.Database
             if (File.Exists(dbPath) == false)
             {
                 var solnoLioPath = Legacy_SolnoLioDirectory();
-                if (Directory.Exists(solnoLioPath) == true)
+                if (Directory.Exists(Path.Combine(solnoLioPath, GacSubFolder)) == true)
                 {
                     //Need to copy old users.db to new location
                     var pathToCopyTo = GacSubDirectory();
