@@ -30,7 +30,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The activation (J14), upload (J12) and update (J15) jobs against the stand-in for the maker's servers.
+    /// The activation, upload and update jobs against the stand-in for the maker's servers.
     /// </summary>
     public class ServerJobsTests : IDisposable
     {
