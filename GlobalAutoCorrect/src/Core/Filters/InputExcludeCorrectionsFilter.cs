@@ -15,7 +15,7 @@ namespace GlobalAutoCorrect.Core.Filters
         }
 
         #region ICorrectionFilter 
-        public bool ValidateCorrection(string inputWord, string unused)
+        public bool ValidateCorrection(string inputWord, string correctedWord)
         {
             if (string.IsNullOrEmpty(inputWord)) { return false; }
 
@@ -26,18 +26,14 @@ namespace GlobalAutoCorrect.Core.Filters
 
         private bool IsWordValid(string inputWord)
         {
-            var isWordValid = false;
-
             return sqlExector.Execute((connection) =>
             {
                 using (var cmd = new SQLiteCommand("select count(Removed) from AutoCorrections where Incorrect = @word And Removed = 1") { Connection = connection })
                 {
                     cmd.Parameters.AddWithValue("word", inputWord);
                     var count = cmd.ExecuteScalar();
-                    isWordValid = ((long)count) == 0;
+                    return ((long)count) == 0;
                 }
-
-                return isWordValid;
             });
         }
     }

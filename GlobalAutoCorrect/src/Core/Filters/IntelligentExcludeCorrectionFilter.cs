@@ -26,8 +26,6 @@ namespace GlobalAutoCorrect.Core.Filters
 
         private bool IsWordValid(string inputWord, string outputWord)
         {
-            var isWordValid = false;
-
             return sqlExector.Execute((connection) =>
             {
                 using (var cmd = new SQLiteCommand("select count() from IAC_banned where Word = @inputWord OR Word = @outputWord ") { Connection = connection })
@@ -35,10 +33,8 @@ namespace GlobalAutoCorrect.Core.Filters
                     cmd.Parameters.AddWithValue("inputWord", inputWord);
                     cmd.Parameters.AddWithValue("outputWord", outputWord);
                     var count = cmd.ExecuteScalar();
-                    isWordValid = ((long)count) == 0;
+                    return ((long)count) == 0;
                 }
-
-                return isWordValid;
             });
         }
     }

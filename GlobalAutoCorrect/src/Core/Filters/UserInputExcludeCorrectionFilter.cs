@@ -26,18 +26,14 @@ namespace GlobalAutoCorrect.Core.Filters
 
         private bool IsWordValid(string inputWord)
         {
-            var isWordValid = false;
-
             return sqlExecutor.Execute((connection) =>
             {
                 using (var cmd = new SQLiteCommand("select count(Removed) from AutoCorrections where Incorrect = @word And Removed = 1") { Connection = connection })
                 {
                     cmd.Parameters.AddWithValue("word", inputWord);
                     var count = cmd.ExecuteScalar();
-                    isWordValid = ((long)count) == 0;
+                    return ((long)count) == 0;
                 }
-
-                return isWordValid;
             });
         }
     }

@@ -26,18 +26,14 @@ namespace GlobalAutoCorrect.Core.Filters
 
         private bool IsWordValid(string correctedWord)
         {
-            var isWordValid = false;
-
             return sqlExecutor.Execute((connection) =>
             {
                 using (var cmd = new SQLiteCommand($"select count() from IAC_banned where word = @outputWord") {Connection = connection})
                 {
                     cmd.Parameters.AddWithValue("outputWord", correctedWord);
                     var count = cmd.ExecuteScalar();
-                    isWordValid = ((long)count) == 0;
+                    return ((long)count) == 0;
                 }
-
-                return isWordValid;
             });
         }
     }

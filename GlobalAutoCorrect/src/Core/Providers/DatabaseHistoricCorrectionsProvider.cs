@@ -60,7 +60,6 @@ namespace GlobalAutoCorrect.Core.Providers
             string incorrectWordLowered;
 
             LowerCaseIncorrectWord(incorrectWord, out incorrectWordLowered);
-            var isCaseInsensitiveMatch = IsCaseInsensitiveMatch(incorrectWord, correctWord);
             var count = GetCorrectionCountIfExist(incorrectWordLowered, correctWord);
 
             if (IsCorrectionCountInTheDb(incorrectWordLowered, correctWord))
@@ -70,7 +69,7 @@ namespace GlobalAutoCorrect.Core.Providers
                 return;
             }
 
-            if (GetCorrectionHistoryCountIfExist(correctWord))
+            if (HasCorrectionHistory(correctWord))
             {
                 UpdateCorrectionHistoryAndAddCorrectionCount(incorrectWordLowered, correctWord, source);
             }
@@ -94,7 +93,7 @@ namespace GlobalAutoCorrect.Core.Providers
 
         public async Task<IEnumerable<string>> GetAnyIncorrectWordsCorrectedTo(string correctWord)
         {
-            var result = await sqlExecutor.ExecuteAsync((connection) =>
+            return await sqlExecutor.ExecuteAsync((connection) =>
             {
                 var list = new List<string>();
 
@@ -111,13 +110,11 @@ namespace GlobalAutoCorrect.Core.Providers
                     return list;
                 }
             });
-
-            return result;
         }
 
         public async Task<IEnumerable<IncorrectWordData>> GetAnyIncorrectWordsDataCorrectedTo(string correctWord)
         {
-            var result = await sqlExecutor.ExecuteAsync((connection) =>
+            return await sqlExecutor.ExecuteAsync((connection) =>
             {
                 var list = new List<IncorrectWordData>();
 
@@ -135,8 +132,6 @@ namespace GlobalAutoCorrect.Core.Providers
                     return list;
                 }
             });
-
-            return result;
         }
 
         public IEnumerable<IHistoricWordCorrection> GetAll()
@@ -168,9 +163,9 @@ namespace GlobalAutoCorrect.Core.Providers
                             }
 
                             var isCounting = reader["IsCounting"].ToString();
-                            var incorrectCorrectionData = new List<ICorrectionCount>();
-                            incorrectCorrectionData.Add(new CorrectionCountViewModel(incorrectWord, incorrectCorrectionCount, source, isCaseInsensitvieMatch));
-                            var historicalCorrection = new HistoricWordCorrection(correctWord, 0, isCounting.Equals("1"), incorrectCorrectionData, (DateTime)reader["LastCorrected"], (DateTime)reader["FirstCorrected"]);
+                            var correctionAttempts = new List<ICorrectionCount>();
+                            correctionAttempts.Add(new CorrectionCountViewModel(incorrectWord, incorrectCorrectionCount, source, isCaseInsensitvieMatch));
+                            var historicalCorrection = new HistoricWordCorrection(correctWord, 0, isCounting.Equals("1"), correctionAttempts, (DateTime)reader["LastCorrected"], (DateTime)reader["FirstCorrected"]);
                             historicalCorrections.Add(historicalCorrection);
                         }
                     }
@@ -380,7 +375,7 @@ namespace GlobalAutoCorrect.Core.Providers
             });
         }
 
-        private bool GetCorrectionHistoryCountIfExist(string correctWord)
+        private bool HasCorrectionHistory(string correctWord)
         {
 
             return sqlExecutor.Execute((connection) =>
@@ -407,7 +402,7 @@ namespace GlobalAutoCorrect.Core.Providers
         private void IncrimentCorrectionCountsAndLastUpdateTime(string incorrectWord, string correctWord, int count)
         {
 
-            if (!GetCorrectionHistoryCountIfExist(correctWord))
+            if (!HasCorrectionHistory(correctWord))
             {
                 throw new SqlNullValueException("Correction history null although CorrectWord found in IncorrectCorrectionData");
             }

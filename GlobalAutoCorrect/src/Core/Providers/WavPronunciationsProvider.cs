@@ -82,9 +82,7 @@ namespace GlobalAutoCorrect.Core.Providers
             }
             try
             {
-                var playable = await Task.Run(pronounce);
-
-                return playable;
+                return await Task.Run(pronounce);
 
             }
             catch (Exception e)

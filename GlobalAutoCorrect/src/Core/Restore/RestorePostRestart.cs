@@ -72,9 +72,7 @@ namespace GlobalAutoCorrect.Core.Restore
 
                     File.Copy(sourcePath, destinationPath);
 
-                    Window result = this.CreateWindow(ResourceFormatStringCommands.Restore());
-                    stayInLoop = false;
-                    return result;
+                    return this.CreateWindow(ResourceFormatStringCommands.Restore());
                 }
                 catch (Exception)
                 {

@@ -95,8 +95,7 @@ namespace GlobalAutoCorrect.Core.Services
         /// <returns>Collection of possible corrections to identified incorrect word.</returns>
         public Task<ISuggestedCorrections> GetPossibleCorrections(string incorrectWord)
         {
-            var token = CancellationToken.None;
-            return GetPossibleCorrections(incorrectWord, token);
+            return GetPossibleCorrections(incorrectWord, CancellationToken.None);
         }
 
         /// <summary>
@@ -137,7 +136,7 @@ namespace GlobalAutoCorrect.Core.Services
         /// <returns>A task which must be awaited</returns>
         public async Task AddOrReplaceCorrection(string incorrectWord, string correctWord)
         {
-            LogProvider.LogGa4Event(EventName.CorrectionAdded, EventCategory.Feature, EventFeature.Correction, new[] { "screen_type", LogProvider.ActiveWindow });
+            LogProvider.LogGa4Event(EventName.CorrectionAdded, EventCategory.Feature, EventFeature.Correction, new[] { EventCustomProperties.screen_type, LogProvider.ActiveWindow });
 
             await this.userCorrectionProvider.AddCorrection(incorrectWord, correctWord);
 

@@ -37,7 +37,7 @@ namespace GlobalAutoCorrect.Core.UserSettings
 
         public void Set(UserSettingKeys key, string value)
         {
-            ((ISqlSynchronousExecution)sqlExecutior).Execute(connection =>
+            sqlExecutior.Execute(connection =>
                 {
                     var command =
                         new SQLiteCommand(
@@ -101,10 +101,10 @@ namespace GlobalAutoCorrect.Core.UserSettings
         {
             using (MemoryStream xmlStream = new MemoryStream())
             {
-                using (StreamWriter stringWriter = new StreamWriter(xmlStream))
+                using (StreamWriter writer = new StreamWriter(xmlStream))
                 {
-                    stringWriter.Write(valueAsString);
-                    stringWriter.Flush();
+                    writer.Write(valueAsString);
+                    writer.Flush();
                     xmlStream.Seek(0, SeekOrigin.Begin);
                     DataContractSerializer deserializer = new DataContractSerializer(typeof(T));
                     return (T) (deserializer.ReadObject(xmlStream));
@@ -115,7 +115,7 @@ namespace GlobalAutoCorrect.Core.UserSettings
         private string Get(UserSettingKeys key)
         {
             return
-                ((ISqlSynchronousExecution)sqlExecutior).Execute(connection =>
+                sqlExecutior.Execute(connection =>
                 {
                     var command =
                         new SQLiteCommand($"SELECT Value From {TableNames.UserSettingsTable} WHERE Key = @key",
