@@ -7,8 +7,8 @@ namespace GlobalAutoCorrect.Core
 	{
 		public PauseResumeContext(FormatStringCommand pauseResumeState)
 		{
-			var pauseRunningTemplate = ResourceFormatStringCommands.Title().ToString();
-			PauseResumeState = pauseRunningTemplate + " " + pauseResumeState.ToString();
+			var title = ResourceFormatStringCommands.Title().ToString();
+			PauseResumeState = title + " " + pauseResumeState.ToString();
 		}
 
 		public string PauseResumeState { get; set; }

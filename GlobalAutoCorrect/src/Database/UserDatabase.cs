@@ -197,11 +197,11 @@ namespace GlobalAutoCorrect.Database
             return CreateDatabaseWithNoSchema(Path.Combine(path, dbName));
         }
 
-        private static void ExistsOrCreate(string dbPath)
+        private static void ExistsOrCreate(string directoryPath)
         {
-            if (Directory.Exists(dbPath) == false)
+            if (Directory.Exists(directoryPath) == false)
             {
-                Directory.CreateDirectory(dbPath);
+                Directory.CreateDirectory(directoryPath);
             }
         }
 
@@ -214,7 +214,7 @@ namespace GlobalAutoCorrect.Database
             }
             else
             {
-                DoesNewGacJalnetroDirectoryExist(dbPath);
+                CopyLegacyGacDirectoryIfNoDatabase(dbPath);
                 ExistsOrCreate(JalnetroDirectory());
                 ExistsOrCreate(GacSubDirectory());
             }
@@ -227,7 +227,7 @@ namespace GlobalAutoCorrect.Database
             return new SQLiteConnection(@"Data Source=" + dbPath + ";Pooling=false;SetDefaults=false;", true);
         }
 
-        private static void DoesNewGacJalnetroDirectoryExist(string dbPath)
+        private static void CopyLegacyGacDirectoryIfNoDatabase(string dbPath)
         {
             if (File.Exists(dbPath) == false)
             {
@@ -308,18 +308,18 @@ namespace GlobalAutoCorrect.Database
 
         static private void ExecuteCommand(SQLiteConnection userDbConnection, string sql)
         {
-            using (var createSQLiteCommand = new SQLiteCommand(sql, userDbConnection))
+            using (var command = new SQLiteCommand(sql, userDbConnection))
             {
-                createSQLiteCommand.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
         }
 
         static private void ExecuteCommand(SQLiteConnection userDbConnection, string sql, string value)
         {
-            using (var createSQLiteCommand = new SQLiteCommand(sql, userDbConnection))
+            using (var command = new SQLiteCommand(sql, userDbConnection))
             {
-                createSQLiteCommand.Parameters.AddWithValue("@value", value ?? string.Empty);
-                createSQLiteCommand.ExecuteNonQuery();
+                command.Parameters.AddWithValue("@value", value ?? string.Empty);
+                command.ExecuteNonQuery();
             }
         }
         #endregion

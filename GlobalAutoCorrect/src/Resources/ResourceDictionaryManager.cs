@@ -50,7 +50,7 @@ namespace GlobalAutoCorrect.Resources
             if (rwAcResources.Count == 0)
             {
                 rwAcResources.Add(RwAutoCorrect_Text);
-                gacResources.Add(RwAutoCorrect_Style);
+                rwAcResources.Add(RwAutoCorrect_Style);
                 rwAcResources.Add(RwAutoCorrect_Images);
             }
         }

@@ -5,33 +5,33 @@ namespace GlobalAutoCorrect.Core.Activation
 {
     public class GacTimer : IGacTimer
     {
-        readonly Timer t = new Timer();
+        readonly Timer timer = new Timer();
 
         public GacTimer(TimeSpan timeSpan)
         {
-            this.t.Interval = timeSpan.TotalMilliseconds;
-            this.t.Enabled = true;
+            this.timer.Interval = timeSpan.TotalMilliseconds;
+            this.timer.Enabled = true;
         }
 
         public event ElapsedEventHandler Elapsed
         {
-            add { this.t.Elapsed += value; }
-            remove { this.t.Elapsed -= value; }
+            add { this.timer.Elapsed += value; }
+            remove { this.timer.Elapsed -= value; }
         }
 
         public void Stop()
         {
-            this.t.Stop();
+            this.timer.Stop();
         }
 
         public void Start()
         {
-            this.t.Start();
+            this.timer.Start();
         }
 
         public void SetTimer(int intervalInMilliseconds)
         {
-            this.t.Interval = intervalInMilliseconds;
+            this.timer.Interval = intervalInMilliseconds;
         }
     }
 }

@@ -78,12 +78,12 @@ namespace GlobalAutoCorrect.Core.Client
             if (string.IsNullOrWhiteSpace(baseUrl)) { throw new ArgumentNullException(nameof(baseUrl)); }
             if (string.IsNullOrWhiteSpace(guid)) { throw new ArgumentNullException(nameof(guid)); }
 
-            var enumerable = csvData as IList<string> ?? csvData.ToList();
-            if (!enumerable.Any()) { throw new ArgumentNullException(nameof(csvData)); }
+            var rows = csvData as IList<string> ?? csvData.ToList();
+            if (!rows.Any()) { throw new ArgumentNullException(nameof(csvData)); }
 
             string url = $"{baseUrl}/{guid}/{tableName}";
             
-            var content = new HttpContentSerialisationToStream(enumerable);
+            var content = new HttpContentSerialisationToStream(rows);
             content.Headers.ContentType = new MediaTypeHeaderValue("text/plain");
             content.Headers.ContentType.CharSet = "utf-8";
 

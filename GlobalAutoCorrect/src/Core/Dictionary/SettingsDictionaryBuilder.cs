@@ -31,8 +31,8 @@ namespace GlobalAutoCorrect.Core.Dictionary
 
             var result = await provider.GetAllWordsForCategories(wordsList, SettingsDictionaryProvider.WordListTextColumnName).ConfigureAwait(false);
 
-            string fullPathWithoutExtension = outputLocationWithoutExtension + ".txt";
-            await WriteToFileUtf8(fullPathWithoutExtension, result).ConfigureAwait(false);
+            string fullPath = outputLocationWithoutExtension + ".txt";
+            await WriteToFileUtf8(fullPath, result).ConfigureAwait(false);
 
             DictionaryTextFileBuilt(this, null);
         }
@@ -41,11 +41,11 @@ namespace GlobalAutoCorrect.Core.Dictionary
         {
             if (outputLocationWithoutExtension == null) { throw new ArgumentNullException(nameof(outputLocationWithoutExtension)); }
 
-            string fullPathWithoutExtension = outputLocationWithoutExtension + ".txt";
+            string fullPath = outputLocationWithoutExtension + ".txt";
 
             try
             {
-                File.Delete(fullPathWithoutExtension);
+                File.Delete(fullPath);
             }
             catch (Exception)
             {
@@ -61,9 +61,9 @@ namespace GlobalAutoCorrect.Core.Dictionary
 
             var result = await provider.GetAllWordsForCategories(wordsList, SettingsDictionaryProvider.WordListDictionaryColumnName).ConfigureAwait(false);
 
-            string fullPathWithoutExtension = outputLocationWithoutExtension + ".dic";
+            string fullPath = outputLocationWithoutExtension + ".dic";
 
-            await WriteToFileUnicode(fullPathWithoutExtension, result).ConfigureAwait(false);
+            await WriteToFileUnicode(fullPath, result).ConfigureAwait(false);
 
             DictionaryDicFileBuilt(this, null);
         }
@@ -72,10 +72,10 @@ namespace GlobalAutoCorrect.Core.Dictionary
         {
             if (outputLocationWithoutExtension == null) { throw new ArgumentNullException(nameof(outputLocationWithoutExtension)); }
 
-            string fullPathWithoutExtension = outputLocationWithoutExtension + ".dic";
+            string fullPath = outputLocationWithoutExtension + ".dic";
             try
             {
-                File.Delete(fullPathWithoutExtension);
+                File.Delete(fullPath);
             }
             catch (Exception)
             {

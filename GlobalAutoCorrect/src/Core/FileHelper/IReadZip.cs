@@ -7,7 +7,7 @@ namespace GlobalAutoCorrect.Core.FileHelper
     public interface IReadZip : IDisposable
     {
 
-        Stream OpenForRead(string zipFile);
+        Stream OpenForRead(string locationInZip);
 
         void ExtractFileFromZip(string locationInZip, string outputLocation);
 

@@ -16,51 +16,51 @@ namespace GlobalAutoCorrect.Core.Notifications
 
 	internal class HistoricWordEventArgsBuilder : IHistoricWordEventArgsBuilder
 	{
-		private readonly HistoricWordEventArgs historicWordEventArgsBuilder;
+		private readonly HistoricWordEventArgs historicWordEventArgs;
 		public HistoricWordEventArgsBuilder()
 		{
-			this.historicWordEventArgsBuilder = new HistoricWordEventArgs();
+			this.historicWordEventArgs = new HistoricWordEventArgs();
 		}
 
 		public IHistoricWordEventArgsBuilder AddCorrectedWord(string correctedWord)
 		{
-			this.historicWordEventArgsBuilder.CorrectWord = correctedWord;
+			this.historicWordEventArgs.CorrectWord = correctedWord;
 			return this;
 		}
 
 		public IHistoricWordEventArgsBuilder AddIncorrectWord(string incorrctWord)
 		{
-			this.historicWordEventArgsBuilder.IncorrectWord = incorrctWord;
+			this.historicWordEventArgs.IncorrectWord = incorrctWord;
 			return this;
 		}
 
 		public IHistoricWordEventArgsBuilder AddCount(int count)
 		{
-			this.historicWordEventArgsBuilder.Count = count;
+			this.historicWordEventArgs.Count = count;
 			return this;
 		}
 
 		public IHistoricWordEventArgsBuilder AddLastCorrectedDateTime(DateTime dateTime)
 		{
-			this.historicWordEventArgsBuilder.LastCorrected = dateTime;
+			this.historicWordEventArgs.LastCorrected = dateTime;
 			return this;
 		}
 
 		public IHistoricWordEventArgsBuilder AddIsCounting(bool isCounting)
 		{
-			this.historicWordEventArgsBuilder.IsCounting = isCounting;
+			this.historicWordEventArgs.IsCounting = isCounting;
 			return this;
 		}
 
 		public IHistoricWordEventArgsBuilder AddCorrectionAttempts(List<ICorrectionCount> correctionAttempts)
 		{
-			this.historicWordEventArgsBuilder.CorrectionAttempts = correctionAttempts;
+			this.historicWordEventArgs.CorrectionAttempts = correctionAttempts;
 			return this;
 		}
 
 		public HistoricWordEventArgs Build()
 		{
-			return this.historicWordEventArgsBuilder;
+			return this.historicWordEventArgs;
 		}
 	}
 }

@@ -5,6 +5,6 @@ namespace GlobalAutoCorrect.Core.Providers {
     public interface ISettingsDictionaryProvider
     {
         Task<Dictionary<string, string>> GetWordCategoryMappings();
-        Task<List<string>> GetAllWordsForCategories(List<string> categories, string wordListTableName);
+        Task<List<string>> GetAllWordsForCategories(List<string> categories, string columnName);
     }
 }

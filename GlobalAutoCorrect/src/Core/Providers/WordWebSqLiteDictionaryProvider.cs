@@ -71,7 +71,7 @@ namespace GlobalAutoCorrect.Core.Providers
 
             word = word.ToUpper();
 
-            var wordTypeToSenseNumber = new List<WordSense>();
+            var wordSenses = new List<WordSense>();
 
             await sqlExecutor
                 .ExecuteAsync(connection =>
@@ -82,14 +82,14 @@ namespace GlobalAutoCorrect.Core.Providers
                     {
                         while (reader.Read())
                         {
-                            wordTypeToSenseNumber.Add(new WordSense(int.Parse(reader["word_type"].ToString()), 
+                            wordSenses.Add(new WordSense(int.Parse(reader["word_type"].ToString()), 
                                            int.Parse(reader["sense_no"].ToString()), int.Parse(reader["id"].ToString())));
                         }
                     }
                 })
                 .ConfigureAwait(false);
 
-            return wordTypeToSenseNumber;
+            return wordSenses;
         }
         private static byte[] StringToByteArray(string hex)
         {

@@ -95,9 +95,9 @@ namespace GlobalAutoCorrect.Core.StartUp
         /// <summary>
         /// Deletes the GetShortcut from shortcut folder.
         /// </summary>
-        public void DeleteShortcutFromShortcutFolder(string targetExecutableName)
+        public void DeleteShortcutFromShortcutFolder(string startupShortcutName)
         {
-            this.RemoveLinkToLocal(targetExecutableName);
+            this.RemoveLinkToLocal(startupShortcutName);
         }
 
         /// <summary>
@@ -157,14 +157,14 @@ namespace GlobalAutoCorrect.Core.StartUp
         /// <summary>
         /// Removes the link to startup folder.
         /// </summary>
-        public void RemoveLinkToLocal(string targeExecutableName)
+        public void RemoveLinkToLocal(string startupShortcutName)
         {
-            if (targeExecutableName == null)
+            if (startupShortcutName == null)
             {
-                throw new ArgumentNullException(nameof(targeExecutableName));
+                throw new ArgumentNullException(nameof(startupShortcutName));
             }
 
-            System.IO.File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Startup), targeExecutableName));
+            System.IO.File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Startup), startupShortcutName));
         }
 
         private bool IsFileInTheSameDirectory(string executableName)

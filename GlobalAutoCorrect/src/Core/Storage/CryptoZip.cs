@@ -31,9 +31,9 @@ namespace GlobalAutoCorrect.Core.Storage
             zip.Dispose();
         }
 
-        public Stream OpenForRead(string zipFile)
+        public Stream OpenForRead(string locationInZip)
         {
-            return new CryptoStream(zip.OpenForRead(zipFile), encryptionServices.Decrypt, CryptoStreamMode.Read);
+            return new CryptoStream(zip.OpenForRead(locationInZip), encryptionServices.Decrypt, CryptoStreamMode.Read);
         }
 
         public void ExtractFileFromZip(string locationInZip, string outputLocation)

@@ -39,9 +39,9 @@ namespace GlobalAutoCorrect.Core.SystemInformation
             string oldVersion;
             if (userSettings.TryGet(UserSettingKeys.CurrentVersion, out oldVersion))
             {
-                Version oldVersionVersion = new Version(oldVersion);
-                Version currentVersionCurrentVersion = new Version(currentVersion);
-                if (currentVersionCurrentVersion.CompareTo(oldVersionVersion) > 0)
+                Version parsedOldVersion = new Version(oldVersion);
+                Version parsedCurrentVersion = new Version(currentVersion);
+                if (parsedCurrentVersion.CompareTo(parsedOldVersion) > 0)
                 {
                     return true;
                 }

@@ -183,20 +183,20 @@ namespace GlobalAutoCorrect.Core.Updater
         public async Task<bool> IsUpdateRequired()
         {
             string usersVersionNumber = assemblyInformation.VersionNumber();
-            string severVersion = await softwareUpgradeRepository.GetLatestVersion();
-            if (string.IsNullOrWhiteSpace(severVersion))
+            string serverVersionNumber = await softwareUpgradeRepository.GetLatestVersion();
+            if (string.IsNullOrWhiteSpace(serverVersionNumber))
             {
                 throw new ServerVersionException();
             }
-            Version serverVersionVersion;
-            if (!Version.TryParse(severVersion, out serverVersionVersion))
+            Version serverVersion;
+            if (!Version.TryParse(serverVersionNumber, out serverVersion))
             {
                 return false;
             }
-            userSettingsRepository.Set(UserSettingKeys.LatestVersion, severVersion);
-            latestServerVersion = severVersion;
+            userSettingsRepository.Set(UserSettingKeys.LatestVersion, serverVersionNumber);
+            latestServerVersion = serverVersionNumber;
             var usersVersion = new Version(usersVersionNumber);
-            return serverVersionVersion.CompareTo(usersVersion) > 0;
+            return serverVersion.CompareTo(usersVersion) > 0;
         }
 
         private async Task<bool> ServerVerificationBackup()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using GlobalAutoCorrect.Core.Activation;
@@ -113,8 +114,8 @@ namespace GlobalAutoCorrect.Core.Upload
 
         private async Task ProcessUploadResponce()
         {
-            var response = await StreamTables();
-            if (response.All(x => x.StatusCode == 200))
+            var responses = await StreamTables();
+            if (responses.All(x => x.StatusCode == (int)HttpStatusCode.OK))
             {
                 var nextRetry = clock.Now.Add(retryUploadTimespan);
                 userSettingsRepository.Set(UserSettingKeys.UploadDate, nextRetry);
@@ -123,7 +124,7 @@ namespace GlobalAutoCorrect.Core.Upload
 
         private async Task<List<GacActivationResponse>> StreamTables()
         {
-            var response = new List<GacActivationResponse>();
+            var responses = new List<GacActivationResponse>();
             foreach (UserTableName tableName in tableNames)
             {
                 var columns = exportAsCsv.ColumnNames(tableName);
@@ -131,15 +132,15 @@ namespace GlobalAutoCorrect.Core.Upload
                 uploadPayload?.Insert(0, columns);
                 try
                 {
-                    response.Add(await client.StreamTable(baseUrl, guid, tableName, uploadPayload)
+                    responses.Add(await client.StreamTable(baseUrl, guid, tableName, uploadPayload)
                         .ConfigureAwait(false));
                 }
                 catch (HttpRequestException)
                 {
-                    response.Add(new GacActivationResponse());
+                    responses.Add(new GacActivationResponse());
                 }
             }
-            return response;
+            return responses;
         }
 
         public bool CanShareData()

@@ -23,7 +23,7 @@ namespace GlobalAutoCorrect.UI.Behaviours
                 AssociatedObject.Click += ExecuteUrl;
             }
 
-            base.OnChanged();
+            base.OnAttached();
         }
 
         private void ExecuteUrl(object sender, RoutedEventArgs e)

@@ -40,9 +40,9 @@ namespace GlobalAutoCorrect.UI.ViewModels.Navigation
             MenuAction = menuAction;
         }
 
-        private void SetHotKeyShortcut(object sender)
+        private void SetHotKeyShortcut(object hotKey)
         {
-            HotKeyShortcut = ((HotKey)sender).ToString();
+            HotKeyShortcut = ((HotKey)hotKey).ToString();
         }
 
         public ContextMenuItem()
