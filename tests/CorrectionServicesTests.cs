@@ -68,6 +68,10 @@ namespace Tests
             Assert.Equal(string.Empty, await services.AddCorrectionService.GetCurrentCorrection("recieve"));
             Assert.False(services.AutoCorrect.TryCorrect("recieve", out _));
             Assert.False(services.AutoCorrect.TryCorrect("receve", out _));
+
+            await services.AddCorrectionService.AddOrReplaceCorrection("teh", "the");
+            await services.AddCorrectionService.RemoveCorrection("the", new List<string> { "teh" });
+            Assert.Empty(await services.AddCorrectionService.GetIncorrectWordsMappedTo("the"));
             Assert.Empty(services.History.GetAll());
         }
 
@@ -98,6 +102,9 @@ namespace Tests
             services.MigrateCorrectionService.AddToCount(10);
             Assert.Equal(14, services.TotalCorrectionsCounter.TotalCorrections);
             Assert.Equal(14, services.UserSettings.GetOrDefault(GlobalAutoCorrect.Core.UserSettings.UserSettingKeys.TotalWordCount, 0));
+
+            history.Add("london", "London", "Users");
+            Assert.Equal(0, history.GetAnyIncorrectWordsDataCorrectedTo("London").Result.Single().Count);
         }
     }
 }

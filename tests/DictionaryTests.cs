@@ -49,6 +49,7 @@ namespace Tests
                     Assert.Equal(Encoding.UTF8.GetBytes("café" + newLine + "pasta" + newLine), File.ReadAllBytes(output + ".txt"));
                     Assert.Equal(Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes("café" + newLine)), File.ReadAllBytes(output + ".dic"));
                     Assert.Equal(File.ReadAllBytes(output + ".dic"), dicWhenBuilt);
+                    Assert.Empty(await provider.GetAllWordsForCategories(new List<string>(), SettingsDictionaryProvider.WordListTextColumnName));
 
                     builder.DeleteDictionaryTextFile(output);
                     builder.DeleteDictionaryDicFile(output);

@@ -34,7 +34,7 @@ namespace Tests
             {
                 builder = new CryptoZipArchiveBuilder(new PasswordBasedAESEncryption("secret"), builder);
             }
-            builder.AddStream(new MemoryStream(Encoding.UTF8.GetBytes("[Words]\r\nColour=colour_gb\r\n")), WavPronunciationsProvider.EnGb)
+            builder.AddStream(new MemoryStream(Encoding.UTF8.GetBytes("[Words]\r\nColour=colour_gb\r\nCOLOUR=colour_us\r\n")), WavPronunciationsProvider.EnGb)
                 .AddStream(new MemoryStream(sound), "colour_gb.wav")
                 .Complete();
 

@@ -32,6 +32,7 @@ namespace Tests
         [InlineData("teh.", "teh", "the.")]
         [InlineData("Teh", "teh", "The")]
         [InlineData("\tteh\r\n", "teh", "\tthe\r\n")]
+        [InlineData("  ", "", "  the")]
         public void FormattersRemoveAndRestoreCaseFullStopAndSpaces(string input, string bare, string restored)
         {
             var formatter = new WhiteSpaceFormatter(new FullStopFormatter(new CapitalisationFormatter()));

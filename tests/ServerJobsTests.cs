@@ -217,6 +217,11 @@ namespace Tests
             Assert.Equal("UpdateErrorCertificateVerification", refused.ErrorMessage.ToString());
             Assert.Equal(RetrySeverity.Daily, refused.ErrorRetrySeverity);
             Assert.Empty(ran);
+
+            File.Delete(Path.Combine(updates, "GAC_Win_novalidate.txt"));
+            var unverified = await updater.Update(() => Task.FromResult(true), CancellationToken.None, ran.Add);
+            Assert.Equal("UpdateErrorCertificateVerification", unverified.ErrorMessage.ToString());
+            Assert.Empty(ran);
             Assert.Equal(leftInTemp, Directory.GetFiles(Path.GetTempPath(), "GAC*.exe").Length);
         }
 

@@ -32,6 +32,7 @@ namespace Tests
         {
             Registry.SetValue(GacKey, "Appdata_Folder", Path.Combine(folder, "gac"));
             Registry.SetValue(RwAcKey, "Appdata_Folder", Path.Combine(folder, "rw"));
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "gac", UserDatabase.GacSubFolder)).FullName, "Custom.dic"), "word");
 
             UserDatabase.CreateDatabase(Guid.NewGuid, TimeSpan.FromDays(7), "English", "4.0", false);
             Assert.True(File.Exists(Path.Combine(folder, "gac", UserDatabase.GacSubFolder, UserDatabase.UsersDatabase)));

@@ -232,7 +232,7 @@ namespace GlobalAutoCorrect.Database
             if (File.Exists(dbPath) == false)
             {
                 var solnoLioPath = Legacy_SolnoLioDirectory();
-                if (Directory.Exists(Path.Combine(solnoLioPath, GacSubFolder)) == true)
+                if (Directory.Exists(Path.Combine(solnoLioPath, GacSubFolder)) == true && solnoLioPath != JalnetroDirectory())
                 {
                     //Need to copy old users.db to new location
                     var pathToCopyTo = GacSubDirectory();

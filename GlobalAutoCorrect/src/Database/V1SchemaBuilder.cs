@@ -52,7 +52,10 @@ namespace GlobalAutoCorrect.Database
 
         private static void ExecuteQuery(string sql, SQLiteConnection conn)
         {
-            new SQLiteCommand(sql, conn).ExecuteNonQuery();
+            using (var command = new SQLiteCommand(sql, conn))
+            {
+                command.ExecuteNonQuery();
+            }
         }
 
         #endregion

@@ -63,7 +63,15 @@ namespace GlobalAutoCorrect.Core.Activation
                     retrievedValue = convert;
                 }
             }
-            value = (T)Convert.ChangeType(retrievedValue, typeof(T));
+            try
+            {
+                value = (T)Convert.ChangeType(retrievedValue, typeof(T));
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+            {
+                value = default(T);
+                return false;
+            }
             return true;
         }
 

@@ -87,11 +87,12 @@ namespace GlobalAutoCorrect.Core.Client
             content.Headers.ContentType = new MediaTypeHeaderValue("text/plain");
             content.Headers.ContentType.CharSet = "utf-8";
 
-            client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-            client.DefaultRequestHeaders.AcceptLanguage.Add(new StringWithQualityHeaderValue("en-GB"));
-            client.DefaultRequestHeaders.AcceptLanguage.Add(new StringWithQualityHeaderValue("en-US"));
+            var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = content };
+            request.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+            request.Headers.AcceptLanguage.Add(new StringWithQualityHeaderValue("en-GB"));
+            request.Headers.AcceptLanguage.Add(new StringWithQualityHeaderValue("en-US"));
 
-            using (HttpResponseMessage response = await client.PostAsync(url, content))
+            using (HttpResponseMessage response = await client.SendAsync(request))
             {
                 return new GacActivationResponse{StatusCode = (int)response.StatusCode, Message = await response.Content.ReadAsStringAsync().ConfigureAwait(false)} ;
             }

@@ -16,7 +16,7 @@ namespace GlobalAutoCorrect.Core.Formatting
         public string RemoveAndRemember(string input)
         {
             leadingSpace = input.TakeWhile(char.IsWhiteSpace).ToArray();
-            trailingSpace = input.Reverse().TakeWhile(char.IsWhiteSpace).Reverse().ToArray();
+            trailingSpace = input.Skip(leadingSpace.Length).Reverse().TakeWhile(char.IsWhiteSpace).Reverse().ToArray();
             string output = string.Empty;
             if(leadingSpace.Length < input.Length && (trailingSpace.Length < input.Length) && leadingSpace.Length + trailingSpace.Length <= input.Length)
             output = input.Substring(leadingSpace.Length, input.Length - leadingSpace.Length - trailingSpace.Length);

@@ -411,6 +411,10 @@ namespace GlobalAutoCorrect.Core.Providers
             {
                 count = 0;
             }
+            else
+            {
+                count++;
+            }
 
             sqlExecutor.Execute((connection) =>
             {
@@ -420,7 +424,7 @@ namespace GlobalAutoCorrect.Core.Providers
                     {
                         command.Transaction = transaction;
                         command.CommandText = "Update correctioncount Set count = @count Where correctword = @correctword and incorrectword = @incorrectword";
-                        command.Parameters.AddWithValue("count", count + 1);
+                        command.Parameters.AddWithValue("count", count);
                         command.Parameters.AddWithValue("correctword", correctWord);
                         command.Parameters.AddWithValue("incorrectword", incorrectWord);
                         command.ExecuteNonQuery();

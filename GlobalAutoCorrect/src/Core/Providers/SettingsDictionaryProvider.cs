@@ -80,6 +80,11 @@ namespace GlobalAutoCorrect.Core.Providers
 
             var words = new List<string>();
 
+            if (categories.Count == 0)
+            {
+                return words;
+            }
+
             await this.sqlExecution.ExecuteAsync(connection =>
             {
                 var command = new SQLiteCommand(connection);

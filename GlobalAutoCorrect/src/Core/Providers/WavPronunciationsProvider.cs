@@ -43,7 +43,7 @@ namespace GlobalAutoCorrect.Core.Providers
                 {
                     var items = line.Split('=');
                     var word = items[0];
-                    if (playableSoundFiles.ContainsKey(word) || word.StartsWith("["))
+                    if (playableSoundFiles.ContainsKey(word.ToLower()) || word.StartsWith("["))
                         continue;
 
                     playableSoundFiles[word.ToLower()] = () =>
@@ -55,7 +55,10 @@ namespace GlobalAutoCorrect.Core.Providers
                         var tempFile = Path.Combine(Path.GetTempPath(), Path.GetFileName(wav));
                         using (var file = File.Create(tempFile))
                         {
-                            readZip.OpenForRead(wav).CopyTo(file);
+                            using (var sound = readZip.OpenForRead(wav))
+                            {
+                                sound.CopyTo(file);
+                            }
                         }
 
                         return new PlayableWavPronunciation(tempFile);

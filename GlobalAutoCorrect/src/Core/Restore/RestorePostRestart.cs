@@ -63,6 +63,7 @@ namespace GlobalAutoCorrect.Core.Restore
 
             Window win = new Window();
 
+            Count = 0;
             bool stayInLoop = true;
             do
             {

@@ -151,7 +151,9 @@ namespace GlobalAutoCorrect.Core.Services
         {
             LogProvider.LogGa4Event(EventName.CorrectionRemoved, EventCategory.Feature, EventFeature.Correction);
 
-            await this.userCorrectionProvider.RemoveCorrection(correctWord, incorrectMappings);            
+            await this.userCorrectionProvider.RemoveCorrection(correctWord, incorrectMappings);
+
+            this.historicCorrections.Delete(correctWord);
         }
     }
 }

@@ -201,9 +201,18 @@ namespace GlobalAutoCorrect.Core.Updater
 
         private async Task<bool> ServerVerificationBackup()
         {
-            var httpClient = new HttpClient();
-            var serverVerification = (await httpClient.GetStringAsync(serverBackupVerificationUrl).ConfigureAwait(false));
-            return string.Equals(serverVerification ,serverBackupVerificationString);
+            try
+            {
+                using (var httpClient = new HttpClient())
+                {
+                    var serverVerification = (await httpClient.GetStringAsync(serverBackupVerificationUrl).ConfigureAwait(false));
+                    return string.Equals(serverVerification ,serverBackupVerificationString);
+                }
+            }
+            catch (HttpRequestException)
+            {
+                return false;
+            }
         }
 
     }

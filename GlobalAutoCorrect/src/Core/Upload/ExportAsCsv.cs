@@ -61,17 +61,19 @@ namespace GlobalAutoCorrect.Core.Upload
                 using (var command = new SQLiteCommand($"PRAGMA table_info({tableName})", connection))
                 {
 
-                    var data = command.ExecuteReader();
-                    while (data.Read())
+                    using (var data = command.ExecuteReader())
                     {
-                        if (sb.Length > 1)
+                        while (data.Read())
                         {
-                            sb.Append(",");
-                            sb.Append(data[1]);
-                        }
-                        else
-                        {
-                            sb.Append(data[1]);
+                            if (sb.Length > 0)
+                            {
+                                sb.Append(",");
+                                sb.Append(data[1]);
+                            }
+                            else
+                            {
+                                sb.Append(data[1]);
+                            }
                         }
                     }
                 }

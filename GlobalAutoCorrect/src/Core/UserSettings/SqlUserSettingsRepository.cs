@@ -39,13 +39,15 @@ namespace GlobalAutoCorrect.Core.UserSettings
         {
             sqlExecutior.Execute(connection =>
                 {
-                    var command =
+                    using (var command =
                         new SQLiteCommand(
                         $"INSERT OR REPLACE INTO  {TableNames.UserSettingsTable} (Key,Value) VALUES (@key,@value) " +
-                            " ", connection);
-                    command.Parameters.AddWithValue("@key", keySettingToStringMapping[key]);
-                    command.Parameters.AddWithValue("@value", value);
-                    command.ExecuteNonQuery();
+                            " ", connection))
+                    {
+                        command.Parameters.AddWithValue("@key", keySettingToStringMapping[key]);
+                        command.Parameters.AddWithValue("@value", value);
+                        command.ExecuteNonQuery();
+                    }
                 });
         }
 
@@ -117,17 +119,19 @@ namespace GlobalAutoCorrect.Core.UserSettings
             return
                 sqlExecutior.Execute(connection =>
                 {
-                    var command =
+                    using (var command =
                         new SQLiteCommand($"SELECT Value From {TableNames.UserSettingsTable} WHERE Key = @key",
-                            connection);
-                    command.Parameters.AddWithValue("@key", keySettingToStringMapping[key]);
-                    using (var data = command.ExecuteReader())
+                            connection))
                     {
-                        if (!data.Read())
+                        command.Parameters.AddWithValue("@key", keySettingToStringMapping[key]);
+                        using (var data = command.ExecuteReader())
                         {
-                            return null;
+                            if (!data.Read())
+                            {
+                                return null;
+                            }
+                            return (string) data["Value"];
                         }
-                        return (string) data["Value"];
                     }
                 });
         }

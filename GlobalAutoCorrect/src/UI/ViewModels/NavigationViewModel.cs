@@ -347,7 +347,7 @@ namespace GlobalAutoCorrect.UI.ViewModels
                                                             cancellationToken = cancellationTokenSource.Token;
                                                             await DoUpdate();
                                                         }
-                                                    }, TaskScheduler.FromCurrentSynchronizationContext());
+                                                    }, TaskScheduler.FromCurrentSynchronizationContext()).Unwrap();
             }
 
         }
@@ -515,7 +515,10 @@ namespace GlobalAutoCorrect.UI.ViewModels
             }
             catch (Exception)
             {
-                await showdialog.Invoke();
+                if (showdialog != null)
+                {
+                    await showdialog.Invoke();
+                }
                 throw;
             }
             

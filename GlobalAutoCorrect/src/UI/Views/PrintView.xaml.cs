@@ -48,9 +48,9 @@ namespace GlobalAutoCorrect.UI.Views
 
             FlowDocument flowDocument = reader;
 
-            LogProvider.LogGa4Event(EventName.CorrectionsPrinted, EventCategory.Feature, EventFeature.Correction);
             if (pd.ShowDialog() == true)
             {
+                LogProvider.LogGa4Event(EventName.CorrectionsPrinted, EventCategory.Feature, EventFeature.Correction);
                 flowDocument.PageHeight = pd.PrintableAreaHeight;
                 flowDocument.PageWidth = pd.PrintableAreaWidth;
 
