@@ -37,7 +37,7 @@ namespace GlobalAutoCorrect.Core.Providers
             await sqlExecutor
                 .ExecuteAsync(connection =>
                 {
-                    var command =
+                    using (var command =
                         new SQLiteCommand(
                             " " +
                             "SELECT MIN(w2.sense_no), Hex(def.definition) as definition FROM " + WordSenseTable + " AS w2 " +
@@ -47,13 +47,15 @@ namespace GlobalAutoCorrect.Core.Providers
                             " WHERE equiv_word = @word " +
                             " GROUP BY word_type " +
                             " ORDER BY sense_no DESC LIMIT 1) " +
-                            " ", connection);
-                    command.Parameters.AddWithValue("@word", word);
-                    using (SQLiteDataReader reader = command.ExecuteReader())
+                            " ", connection))
                     {
-                        while (reader.Read())
+                        command.Parameters.AddWithValue("@word", word);
+                        using (SQLiteDataReader reader = command.ExecuteReader())
                         {
-                             definition = reader["Definition"].ToString();
+                            while (reader.Read())
+                            {
+                                 definition = reader["Definition"].ToString();
+                            }
                         }
                     }
                 })
@@ -76,14 +78,16 @@ namespace GlobalAutoCorrect.Core.Providers
             await sqlExecutor
                 .ExecuteAsync(connection =>
                 {
-                    var command = new SQLiteCommand("SELECT id, word_type, sense_no FROM word_senses where equiv_word = @word ", connection);
-                    command.Parameters.AddWithValue("@word", word);
-                    using (SQLiteDataReader reader = command.ExecuteReader())
+                    using (var command = new SQLiteCommand("SELECT id, word_type, sense_no FROM word_senses where equiv_word = @word ", connection))
                     {
-                        while (reader.Read())
+                        command.Parameters.AddWithValue("@word", word);
+                        using (SQLiteDataReader reader = command.ExecuteReader())
                         {
-                            wordSenses.Add(new WordSense(int.Parse(reader["word_type"].ToString()), 
-                                           int.Parse(reader["sense_no"].ToString()), int.Parse(reader["id"].ToString())));
+                            while (reader.Read())
+                            {
+                                wordSenses.Add(new WordSense(int.Parse(reader["word_type"].ToString()), 
+                                               int.Parse(reader["sense_no"].ToString()), int.Parse(reader["id"].ToString())));
+                            }
                         }
                     }
                 })
@@ -108,19 +112,21 @@ namespace GlobalAutoCorrect.Core.Providers
             await sqlExecutor
                 .ExecuteAsync(connection =>
                 {
-                    var command = new SQLiteCommand("select w.word_type, w.sense_no, HEX(d.definition) from word_senses AS w left outer join definitions AS d ON d.id = w.id where w.equiv_word = @word", connection);
-                    command.Parameters.AddWithValue("@word", word);
-                    using (SQLiteDataReader reader = command.ExecuteReader())
+                    using (var command = new SQLiteCommand("select w.word_type, w.sense_no, HEX(d.definition) from word_senses AS w left outer join definitions AS d ON d.id = w.id where w.equiv_word = @word", connection))
                     {
-                        while (reader.Read())
+                        command.Parameters.AddWithValue("@word", word);
+                        using (SQLiteDataReader reader = command.ExecuteReader())
                         {
-                            var wordType = int.Parse(reader["word_type"].ToString());
-                            var senseNo = int.Parse(reader["sense_no"].ToString());
-                            var sense = wordSenses.FirstOrDefault(x => x.WordType == wordType && x.SenseNo == senseNo);
-
-                            if (sense != null)
+                            while (reader.Read())
                             {
-                                sense.Definition = enc.GetString(StringToByteArray(reader["HEX(d.definition)"].ToString()));
+                                var wordType = int.Parse(reader["word_type"].ToString());
+                                var senseNo = int.Parse(reader["sense_no"].ToString());
+                                var sense = wordSenses.FirstOrDefault(x => x.WordType == wordType && x.SenseNo == senseNo);
+
+                                if (sense != null)
+                                {
+                                    sense.Definition = enc.GetString(StringToByteArray(reader["HEX(d.definition)"].ToString()));
+                                }
                             }
                         }
                     }
@@ -139,19 +145,21 @@ namespace GlobalAutoCorrect.Core.Providers
             await sqlExecutor
                 .ExecuteAsync(connection =>
                 {
-                    var command = new SQLiteCommand("select w.word_type, w.sense_no, e.example from word_senses AS w left outer join examples AS e ON e.word_sense = w.word_sense where w.equiv_word = @word", connection);
-                    command.Parameters.AddWithValue("@word", word);
-                    using (SQLiteDataReader reader = command.ExecuteReader())
+                    using (var command = new SQLiteCommand("select w.word_type, w.sense_no, e.example from word_senses AS w left outer join examples AS e ON e.word_sense = w.word_sense where w.equiv_word = @word", connection))
                     {
-                        while (reader.Read())
+                        command.Parameters.AddWithValue("@word", word);
+                        using (SQLiteDataReader reader = command.ExecuteReader())
                         {
-                            var wordType = int.Parse(reader["word_type"].ToString());
-                            var senseNo = int.Parse(reader["sense_no"].ToString());
-                            var sense = wordSenses.FirstOrDefault(x => x.WordType == wordType && x.SenseNo == senseNo);
-
-                            if (sense != null)
+                            while (reader.Read())
                             {
-                                sense.ExampleUsage = reader["example"].ToString();
+                                var wordType = int.Parse(reader["word_type"].ToString());
+                                var senseNo = int.Parse(reader["sense_no"].ToString());
+                                var sense = wordSenses.FirstOrDefault(x => x.WordType == wordType && x.SenseNo == senseNo);
+
+                                if (sense != null)
+                                {
+                                    sense.ExampleUsage = reader["example"].ToString();
+                                }
                             }
                         }
                     }
@@ -169,22 +177,24 @@ namespace GlobalAutoCorrect.Core.Providers
             await sqlExecutor
                 .ExecuteAsync(connection =>
                 {
-                    var command = new SQLiteCommand("SELECT w1.word_type, w1.sense_no, w2.word FROM word_senses as w1 " +
+                    using (var command = new SQLiteCommand("SELECT w1.word_type, w1.sense_no, w2.word FROM word_senses as w1 " +
                                                     "INNER join word_senses as w2 on w1.id = w2.id " +
-                                                    "where w1.equiv_word = @word and w1.equiv_word <> w2.equiv_word", connection);
-                    command.Parameters.AddWithValue("@word", word);
-                    using (SQLiteDataReader reader = command.ExecuteReader())
+                                                    "where w1.equiv_word = @word and w1.equiv_word <> w2.equiv_word", connection))
                     {
-                        while (reader.Read())
+                        command.Parameters.AddWithValue("@word", word);
+                        using (SQLiteDataReader reader = command.ExecuteReader())
                         {
-                            var wordType = int.Parse(reader["word_type"].ToString());
-                            var senseNo = int.Parse(reader["sense_no"].ToString());
-                            var sense = wordSenses.FirstOrDefault(x => x.WordType == wordType && x.SenseNo == senseNo);
-
-                            if (sense != null)
+                            while (reader.Read())
                             {
-                                sense.AddSimilarWord(reader["word"].ToString());
-                            }                                
+                                var wordType = int.Parse(reader["word_type"].ToString());
+                                var senseNo = int.Parse(reader["sense_no"].ToString());
+                                var sense = wordSenses.FirstOrDefault(x => x.WordType == wordType && x.SenseNo == senseNo);
+
+                                if (sense != null)
+                                {
+                                    sense.AddSimilarWord(reader["word"].ToString());
+                                }                                
+                            }
                         }
                     }
                 })
@@ -201,25 +211,27 @@ namespace GlobalAutoCorrect.Core.Providers
             await sqlExecutor
                 .ExecuteAsync(connection =>
                 {
-                    var command = new SQLiteCommand("SELECT result.word, ws.word_type, ws.sense_no " +
+                    using (var command = new SQLiteCommand("SELECT result.word, ws.word_type, ws.sense_no " +
                                                     "FROM word_senses as ws " +
                                                     "LEFT OUTER JOIN( " +
                                                     "SELECT w.word, s.id1 " +
                                                     "FROM similar as s join word_senses as w " +
                                                     "WHERE s.id2 = w.id) as result " +
-                                                    "where ws.equiv_word = @word and ws.id = result.id1", connection);
-                    command.Parameters.AddWithValue("@word", word);
-                    using (SQLiteDataReader reader = command.ExecuteReader())
+                                                    "where ws.equiv_word = @word and ws.id = result.id1", connection))
                     {
-                        while (reader.Read())
+                        command.Parameters.AddWithValue("@word", word);
+                        using (SQLiteDataReader reader = command.ExecuteReader())
                         {
-                            var wordType = int.Parse(reader["word_type"].ToString());
-                            var senseNo = int.Parse(reader["sense_no"].ToString());
-                            var sense = wordSenses.FirstOrDefault(x => x.WordType == wordType && x.SenseNo == senseNo);
-
-                            if (sense != null)
+                            while (reader.Read())
                             {
-                                sense.AddSimilarWord(reader["word"].ToString());
+                                var wordType = int.Parse(reader["word_type"].ToString());
+                                var senseNo = int.Parse(reader["sense_no"].ToString());
+                                var sense = wordSenses.FirstOrDefault(x => x.WordType == wordType && x.SenseNo == senseNo);
+
+                                if (sense != null)
+                                {
+                                    sense.AddSimilarWord(reader["word"].ToString());
+                                }
                             }
                         }
                     }
